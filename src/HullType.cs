@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Selects which hull implementation a fracture uses.
+/// </summary>
+public enum HullType
+{
+	FastHull,
+	LegacyHull
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Whether a line is treated as continuous or as separate points.
+/// </summary>
+public enum LineType { Continuous, Discrete }
