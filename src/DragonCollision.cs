@@ -52,6 +52,7 @@ public class DragonCollision : MonoBehaviour {
 	                 		for( int i = 0 ; i< rewardShots ; i++ ){
 	                     		array[ start + i ] = 0; 
 	                 		}
+	                 		types.cannonBallTypes = array;
 						}
 
 					}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Vectrosity;
 
 [AddComponentMenu("Vectrosity/VisibilityControl")]
 public class VisibilityControl : MonoBehaviour {

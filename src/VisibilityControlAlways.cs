@@ -1,4 +1,5 @@
 using UnityEngine;
+using Vectrosity;
 
 [AddComponentMenu("Vectrosity/VisibilityControlAlways")]
 public class VisibilityControlAlways : MonoBehaviour {
