@@ -54,7 +54,10 @@ public static class Program
 			case "show": foreach (string d in Engine.Drawn) Console.WriteLine(d); break;
 			case "inspect": Inspect(w[1]); break;
 			case "set": Set(w); break;
-			case "send": Find(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); break;
+			case "send":
+				GameObject to = Find(w[1]);
+				if (to != null) to.SendMessage(w[2], w.Length > 3 ? w[3] : null);
+				break;
 			default: Console.Error.WriteLine("unknown command: " + w[0]); break;
 		}
 	}
@@ -67,7 +70,12 @@ public static class Program
 		Engine.Key(code, false);
 	}
 
-	static GameObject Find(string name) { return Engine.SceneObjects.First(g => g.name == name); }
+	static GameObject Find(string name)
+	{
+		GameObject found = Engine.SceneObjects.FirstOrDefault(g => g.name == name);
+		if (found == null) Console.WriteLine("no object " + name);
+		return found;
+	}
 
 	static string Show(object v)
 	{
@@ -78,9 +86,10 @@ public static class Program
 	static void Inspect(string name)
 	{
 		GameObject go = Find(name);
+		if (go == null) return;
 		Console.WriteLine(string.Format(Invariant, "{0} active={1} tag={2} position={3} euler={4}", name, go.activeInHierarchy, go.tag,
 			Vec(go.transform.position), Vec(go.transform.eulerAngles)));
-		foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == go))
+		foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == go && !(c is Transform)))
 		{
 			Type t = c.GetType();
 			var members = t.GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + "=" + Show(f.GetValue(c)))
@@ -95,6 +104,7 @@ public static class Program
 	static void Set(string[] w)
 	{
 		GameObject go = Find(w[1]);
+		if (go == null) return;
 		if (w[2] == "position")
 		{
 			go.transform.position = new Vector3(F(w[3]), F(w[4]), F(w[5]));

@@ -162,7 +162,7 @@ public static class Scenes
 		GUIScript gui = controller.AddComponent<GUIScript>();
 		gui.usePauseBlurEffect = true;
 		gui.ballCamera = GameObject.Find("Ball Camera").camera;
-		gui.sidebar = Tex("sidebar", 200, 768);
+		gui.sidebar = Tex("sidebar", 400, 768);
 		gui.firebarBottom = Tex("firebarBottom", 40, 300);
 		gui.firebarTop = Tex("firebarTop", 40, 300);
 		gui.firebarScale = Tex("firebarScale", 40, 300);

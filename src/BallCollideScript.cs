@@ -33,6 +33,18 @@ public class BallCollideScript : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        
+        ContactPoint contact = collision.contacts[0];
+        // A target gets dust and is scored by the level; anything else gets a crater.
+        if (collision.gameObject.GetComponent<TargetSpawnScript>() != null)
+        {
+            Instantiate(dust, contact.point, Quaternion.identity);
+            if (levelLogic != null)
+                levelLogic.HitTarget(collision.gameObject);
+        }
+        else
+        {
+            Instantiate(terrainCrater, contact.point, Quaternion.identity);
+            AudioSource.PlayClipAtPoint(terrainCollisionClip, contact.point);
+        }
     }
 }

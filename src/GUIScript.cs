@@ -214,8 +214,8 @@ public class GUIScript : MonoBehaviour
     // pause menu menu
     void DisplayPauseMenu(float factor)
     {
-        // resume every frame
-        levelLogic.ResumeGame();
+        DrawPauseEffect(true);
+        DisplayMenuItems(pauseItems, Screen.height * .5f, factor);
     }
 
     /// <summary>

@@ -1655,7 +1655,7 @@ public class InGameMenu : MonoBehaviour
         if (dragon != null)
         {
             GameObject effect = Instantiate(Resources.Load("DynamicElements_Effects/FireEffects/VanishEffect"), dragon.transform.position, Quaternion.identity) as GameObject;
-            effect.transform.localScale.Set(9.0f, 9.0f, 9.0f);
+            effect.transform.localScale = new Vector3(9.0f, 9.0f, 9.0f);
             Destroy(dragon);
             System.GC.Collect();
         }
@@ -1684,7 +1684,7 @@ public class InGameMenu : MonoBehaviour
         if (dragon != null)
         {
             GameObject effect = Instantiate(Resources.Load("DynamicElements_Effects/FireEffects/VanishEffect"), dragon.transform.position, Quaternion.identity) as GameObject;
-            effect.transform.localScale.Set(9.0f, 9.0f, 9.0f);
+            effect.transform.localScale = new Vector3(9.0f, 9.0f, 9.0f);
             Destroy(dragon);
             System.GC.Collect();
         }

@@ -18,6 +18,7 @@ public class LevelLogic : MonoBehaviour {
     private bool paused;
     private bool gameOver;
     private bool cursorLocked = true;
+    private Transform cannon;
     
     // Use this for initialization
 	void Start () 
@@ -31,6 +32,9 @@ public class LevelLogic : MonoBehaviour {
         {
             statistics = ScriptableObject.CreateInstance<GameStatistics>();
         }
+
+        targets = new Dictionary<GameObject, int>();
+        cannon = GameObject.Find("Cannon").transform;
     }
 
     // returns a reference to the spawned targets
@@ -60,6 +64,44 @@ public class LevelLogic : MonoBehaviour {
             // Toggling here assumes the game was running; it leaves time frozen at game over.
             TogglePause();
         }
+
+        // targetSpawnSpeed targets a second, in average, up to targetsLimit
+        if (!paused && targets.Count < targetsLimit && Random.value < targetSpawnSpeed * Time.deltaTime)
+        {
+            SpawnTarget();
+        }
+    }
+
+    // spawns a target at a random point around the controller, its base on the ground, facing it
+    void SpawnTarget()
+    {
+        float x = Random.Range(-40, 40);
+        float z = Random.Range(-40, 40);
+        Vector3 position = transform.position + new Vector3(x, targetPrefab.localScale.y / 2, z);
+        float angle = Mathf.Atan2(x, z) / Mathf.PI * 180 + 180;
+        Transform target = Instantiate(targetPrefab, position, Quaternion.Euler(0, angle, 0)) as Transform;
+
+        // a target is worth its whole distance to the cannon
+        targets.Add(target.gameObject, (int)Vector3.Distance(target.position, cannon.position));
+        target.GetComponent<TargetSpawnScript>().StateChange += RemoveTarget;
+    }
+
+    void RemoveTarget(GameObject target)
+    {
+        targets.Remove(target);
+    }
+
+    // records a shell's hit on a target, then removes the target
+    public void HitTarget(GameObject target)
+    {
+        if (!targets.ContainsKey(target))
+        {
+            return;
+        }
+        int category = target.GetComponent<TargetSpawnScript>().IsHot() ? 1 : 0;
+        statistics.HitTarget(Vector3.Distance(target.transform.position, cannon.position), targets[target], category);
+        RemoveTarget(target);
+        Destroy(target);
     }
 
     public int GetRemainingTime()

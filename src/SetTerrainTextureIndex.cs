@@ -18,13 +18,12 @@ public class SetTerrainTextureIndex : MonoBehaviour
 
     private static void UpdateTerrainTexture(Terrain terrainObject, int textureIndex)
     {
-        // Alphamap indices are [y, x, layer]; the loops below walk width as the first index, which
-        // only matches when the alphamap is square.
+        // Alphamap indices are [y, x, layer].
         float[, ,] alphas = terrainObject.terrainData.GetAlphamaps(0, 0, terrainObject.terrainData.alphamapWidth, terrainObject.terrainData.alphamapHeight);
 
-        for (int i = 0; i < terrainObject.terrainData.alphamapWidth; i++)
+        for (int i = 0; i < terrainObject.terrainData.alphamapHeight; i++)
         {
-            for (int j = 0; j < terrainObject.terrainData.alphamapHeight; j++)
+            for (int j = 0; j < terrainObject.terrainData.alphamapWidth; j++)
             {
                 for (int k = 0; k < alphas.GetLength(2); k++)
                 {

@@ -27,8 +27,7 @@ public class TargetSpawnScript : MonoBehaviour
         faceRenderer = transform.Find("Face").gameObject.renderer;
         renderer.enabled = faceRenderer.enabled = false;
     remainingText = GetComponentInChildren<TextMesh>();
-        // Minimum is added twice: with 10 and 25 the lifetime falls between 20 and 35 seconds.
-        lifeTime = minimumTargetLifeTime + UnityEngine.Random.Range(minimumTargetLifeTime, maximumTargetLifeTime);
+        lifeTime = UnityEngine.Random.Range(minimumTargetLifeTime, maximumTargetLifeTime);
     // Sound:
     if (spawnSound != null)
         audio.PlayOneShot(spawnSound);

@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		public Object() { all.Add(this); }
 
-		public string name { get { return _name; } set { _name = value ?? ""; } }
+		public virtual string name { get { return _name; } set { _name = value ?? ""; } }
 
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -214,7 +214,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public override string name { get { return gameObject ? gameObject.name : base.name; } set { if (gameObject) gameObject.name = value; else base.name = value; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public AudioSource audio { get { return gameObject.audio; } }

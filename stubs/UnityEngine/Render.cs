@@ -179,6 +179,7 @@ namespace UnityEngine
 		public float volume = 1;
 		public void Play() { Sound(clip, volume); }
 		public void PlayOneShot(AudioClip clip) { Sound(clip, 1); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Sound(clip, 1); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { Sound(clip, volumeScale); }
 		static void Sound(AudioClip clip, float volume)
 		{

@@ -122,7 +122,7 @@ namespace UnityEngine
 			if (File.Exists(file + ".png"))
 			{
 				byte[] head = new byte[24];
-				using (FileStream s = File.OpenRead(file + ".png")) s.Read(head, 0, 24);
+				using (FileStream s = File.OpenRead(file + ".png")) s.ReadExactly(head, 0, 24);
 				asset = new Texture2D(BigEndian(head, 16), BigEndian(head, 20)) { name = name };
 			}
 			else if (File.Exists(file + ".prefab")) asset = Engine.Prefab(name);
