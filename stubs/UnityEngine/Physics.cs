@@ -140,28 +140,33 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody body in Engine.Active().SelectMany(g => g.components).OfType<Rigidbody>().ToList()) body.Integrate(dt);
 			List<Collider> cs = Colliders();
-			touching.RemoveWhere(p => !cs.Contains(p.Item1) || !cs.Contains(p.Item2) || !Overlap(p.Item1, p.Item2, out _, out _));
+			// A contact lasts while the boxes touch; a body resting on a collider with no rigidbody stays on it.
+			touching.RemoveWhere(p => !cs.Contains(p.Item1) || !cs.Contains(p.Item2) || !Overlap(p.Item1, p.Item2, out _, out _, Slack));
+			foreach (var (a, b) in touching)
+				if (Overlap(a, b, out Vector3 normal, out float depth, 0) && !a.isTrigger && !b.isTrigger) Stop(a, b, normal, depth);
 			for (int i = 0; i < cs.Count; i++)
 				for (int j = i + 1; j < cs.Count; j++)
 				{
 					Collider a = cs[i], b = cs[j];
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if ((ra == null && rb == null) || ra == rb || touching.Contains((a, b))) continue;
-					if (!Overlap(a, b, out Vector3 normal, out float depth)) continue;
+					if (!Overlap(a, b, out Vector3 normal, out float depth, 0)) continue;
 					touching.Add((a, b));
 					Contact(a, b, ra, rb, normal, depth);
 				}
 		}
 
+		const float Slack = 1e-3f;
+
 		// normal points from b to a, along the axis of least penetration.
-		static bool Overlap(Collider a, Collider b, out Vector3 normal, out float depth)
+		static bool Overlap(Collider a, Collider b, out Vector3 normal, out float depth, float slack)
 		{
 			normal = Vector3.up; depth = float.MaxValue;
 			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
 			for (int k = 0; k < 3; k++)
 			{
 				float d = Math.Min(amax[k], bmax[k]) - Math.Max(amin[k], bmin[k]);
-				if (d <= 0) return false;
+				if (d <= -slack) return false;
 				if (d < depth)
 				{
 					depth = d;
@@ -185,18 +190,20 @@ namespace UnityEngine
 			float mu = da && db ? ra.mass * rb.mass / (ra.mass + rb.mass) : da ? ra.mass : db ? rb.mass : 0;
 			Vector3 impulse = (va - vb) * mu;
 			Vector3 point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) / 2;
-			if (da && rb == null) Rest(ra, normal * depth);
-			if (db && ra == null) Rest(rb, -normal * depth);
+			Stop(a, b, normal, depth);
 			if (da && db) { ra.WakeUp(); rb.WakeUp(); }
 			Engine.Send(a.gameObject, "OnCollisionEnter", Hit(b, rb, va - vb, impulse, point, normal, a));
 			Engine.Send(b.gameObject, "OnCollisionEnter", Hit(a, ra, vb - va, impulse, point, -normal, b));
 		}
 
-		// A body meeting a collider with no rigidbody stops on it.
-		static void Rest(Rigidbody body, Vector3 push)
+		// A body meeting a non-trigger collider with no rigidbody stops on it.
+		static void Stop(Collider a, Collider b, Vector3 normal, float depth)
 		{
-			body.transform.position += push;
-			body.Sleep();
+			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			Rigidbody body = rb == null ? ra : ra == null ? rb : null;
+			if (body == null || body.isKinematic) return;
+			body.transform.position += (body == ra ? normal : -normal) * depth;
+			body.velocity = Vector3.zero;
 		}
 
 		static Collision Hit(Collider other, Rigidbody otherBody, Vector3 relative, Vector3 impulse, Vector3 point, Vector3 normal, Collider self)
