@@ -21,8 +21,11 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Engine.Reset();
-		foreach (Type t in new[] { typeof(Global), typeof(UPMessenger), typeof(ShatterCleanup) }) t.TypeInitializer.Invoke(null, null);
-		typeof(StateManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (FieldInfo f in typeof(Global).GetFields()) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		Global.CanMoveLauncher = true;
+		typeof(UPMessenger).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, List<UPMessengerListener>>());
+		typeof(ShatterCleanup).GetField("objectsToFadeOut", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.ArrayList());
+		Restart();
 		Application.persistentDataPath = saves;
 		UnityEngine.Random.seed = 7;
 		Console.SetOut(output);
@@ -56,6 +59,28 @@ public abstract class GameTest : IDisposable
 	protected static T Field<T>(object o, string name)
 	{
 		return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+	}
+
+	/// <summary>Clicks the middle of what the last frame drew first with that text.</summary>
+	protected void ClickOn(string element)
+	{
+		string[] w = Drawn.First(d => d.StartsWith(element + " ")).Split(' ');
+		int n = w.Length;
+		Run(string.Format("click {0} {1}", int.Parse(w[n - 4]) + int.Parse(w[n - 2]) / 2, int.Parse(w[n - 3]) + int.Parse(w[n - 1]) / 2));
+	}
+
+	/// <summary>Forgets the saved progress in memory, as a restart of the game does.</summary>
+	protected static void Restart()
+	{
+		typeof(StateManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	/// <summary>Saves progress as the menus do, before a level starts.</summary>
+	protected static void Saved(int difficulty, bool advanced)
+	{
+		StateManager.Instance.DifficultyLevel = difficulty;
+		StateManager.Instance.AdvancedDetailsMode = advanced;
+		StateManager.Instance.Save();
 	}
 
 	/// <summary>Drops a resting projectile of the level onto the object from the height.</summary>

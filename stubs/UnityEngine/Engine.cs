@@ -198,7 +198,8 @@ namespace UnityEngine
 			Object.all.Remove(o);
 		}
 
-		internal static void RequestLevel(object level) { pendingLevel = level; }
+		// The first request of a frame is the level that loads.
+		internal static void RequestLevel(object level) { if (pendingLevel == null) pendingLevel = level; }
 
 		/// <summary>Replaces the scene with the level's objects at once, as the end of a frame does.</summary>
 		public static void LoadNow(object level)
