@@ -249,8 +249,11 @@ public static class Scenes
 		joystick.leftJoystickTexture = Tex("joystick");
 		joystick.leftJoystickBackgroundTexture = Tex("joystickBackground");
 		TrajectorySimulation aim = launcher.AddComponent<TrajectorySimulation>();
-		aim.playerFire = launcher.AddComponent<PlayerFire>();
+		GameObject launchPoint = Child(launcher, "LaunchPoint", 0, 1, 0);
+		launchPoint.transform.localRotation = Quaternion.Euler(45, 0, 0);
+		aim.playerFire = launchPoint.AddComponent<PlayerFire>();
 		aim.pointMaterial = new Material();
+		aim.sightLine = launcher.AddComponent<LineRenderer>();
 		launcher.AddComponent<LauncherCollision>();
 		Make("EasyModeDragonShootTarget", 0, 1, -30);
 		Make("DragonChaseTarget", 0, 8, -10, "DragonChaseTarget");

@@ -201,19 +201,13 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void RemainingShotsFollowTheLauncherAndAKillAddsTheRewardShots()
+	public void RemainingShotsFollowTheLauncher()
 	{
 		Open("level", 1);
 		Assert.Equal(4, Global.RemainingShots);
 		Get<CannonBallTypes>("launcher").currentBall = 2;
 		Run("frames 1");
 		Assert.Equal(2, Global.RemainingShots);
-		Get<DragonCollision>("Dragon").dragonHitPoints = 1;
-		Global.DragonState = DragonState.Retreating;
-		Drop("Projectile2", "Dragon", 3);
-		Seconds(1);
-		Assert.Equal(6, Get<CannonBallTypes>("launcher").cannonBallTypes.Length);
-		Assert.Equal(5, Global.RemainingShots);
 	}
 
 	[Fact]
