@@ -48,6 +48,12 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>Loads the scene as the example does, without running a frame.</summary>
 	protected void Load(string scene, int level = 1) { Scenes.Open(scene, level); }
+	/// <summary>Loads a scene built by the example, with other inspector values set before its Awake.</summary>
+	protected void LoadWith(Action build, Action setUp)
+	{
+		Engine.SetLevels(new[] { "scene" }, i => { build(); setUp(); });
+		Engine.LoadNow(0);
+	}
 	/// <summary>Loads the scene and runs its first frame, as the example does.</summary>
 	protected void Open(string scene, int level = 1) { Load(scene, level); Engine.Frame(); }
 	protected void Run(params string[] commands) { foreach (string c in commands) Program.Run(c.Split(' ')); }
@@ -97,4 +103,5 @@ public class Recorder : MonoBehaviour
 	public List<string> got = new List<string>();
 	void TurretSeenPlayer(Component sender) { got.Add("seen"); }
 	void TurretLostTarget(Component sender) { got.Add("lost"); }
+	void ShotByTurret(TurretAI turret) { got.Add("shot"); }
 }

@@ -152,12 +152,7 @@ namespace UnityEngine
 					Call(b, "OnGUI");
 				}
 			}
-			while (destroyQueue.Count > 0)
-			{
-				Object o = destroyQueue[0];
-				destroyQueue.RemoveAt(0);
-				DestroyNow(o);
-			}
+			DestroyQueued();
 			if (pendingLevel != null) LoadNow(pendingLevel);
 			Input.EndFrame();
 		}
@@ -176,6 +171,16 @@ namespace UnityEngine
 			object y = co.routine.Current;
 			co.waitingFor = y as Coroutine;
 			co.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : 0;
+		}
+
+		static void DestroyQueued()
+		{
+			while (destroyQueue.Count > 0)
+			{
+				Object o = destroyQueue[0];
+				destroyQueue.RemoveAt(0);
+				DestroyNow(o);
+			}
 		}
 
 		internal static void DestroyNow(Object o)
@@ -215,6 +220,8 @@ namespace UnityEngine
 			try { if (levelLoader != null) levelLoader(index); }
 			finally { loading = false; }
 			foreach (GameObject go in scene.Where(g => g.transform.parent == null && g.activeInHierarchy).ToList()) AwakeTree(go);
+			// What Awake destroyed is gone before the level's first frame.
+			DestroyQueued();
 		}
 	}
 }
