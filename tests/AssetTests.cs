@@ -68,7 +68,8 @@ public class AssetTests : GameTest
 		UPMessenger.Broadcast("TurretLostTarget", first);
 		Assert.Equal(new[] { "lost", "seen" }, first.got);
 		Assert.Equal(new[] { "lost" }, second.got);
-		Object.DestroyImmediate(second);
+		Object.Destroy(second);
+		Run("frames 1");
 		UPMessenger.Broadcast("TurretLostTarget", first);
 		UPMessenger.Broadcast("Nobody", first);
 		Assert.Equal(4, first.got.Count);

@@ -120,7 +120,7 @@ public class DragonTests : GameTest
 		for (int i = 0; i < 60; i++)
 		{
 			Engine.Frame();
-			highest = Mathf.Max(highest, Obj("Barrel").transform.position.y);
+			highest = System.Math.Max(highest, Obj("Barrel").transform.position.y);
 		}
 		Assert.True(highest > 0.52f);
 		Assert.Equal(5010, StateManager.Instance.visibleScore);

@@ -36,7 +36,6 @@ namespace UnityEngine
 		{
 			if (obj && !Engine.destroyQueue.Contains(obj)) Engine.destroyQueue.Add(obj);
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static Object Instantiate(Object original) { return Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
@@ -108,7 +107,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		public string tag = "Untagged";
 		public bool activeSelf = true;
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -126,11 +124,6 @@ namespace UnityEngine
 		}
 		internal bool inScene { get { return !destroyed && !transform.root.gameObject.isAsset; } }
 
-		public void SetActive(bool value)
-		{
-			activeSelf = value;
-			if (activeInHierarchy) Engine.AwakeTree(this);
-		}
 		public void SetActiveRecursively(bool value)
 		{
 			activeSelf = value;

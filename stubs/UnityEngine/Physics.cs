@@ -94,7 +94,6 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public Collider thisCollider;
 		public Collider otherCollider;
 	}
 
@@ -104,7 +103,6 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public Rigidbody rigidbody;
 		public Transform transform { get { return collider.transform; } }
-		public Vector3 relativeVelocity;
 		public Vector3 impactForceSum;
 		public ContactPoint[] contacts;
 	}
@@ -192,8 +190,8 @@ namespace UnityEngine
 			Vector3 point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) / 2;
 			Stop(a, b, normal, depth);
 			if (da && db) { ra.WakeUp(); rb.WakeUp(); }
-			Engine.Send(a.gameObject, "OnCollisionEnter", Hit(b, rb, va - vb, impulse, point, normal, a));
-			Engine.Send(b.gameObject, "OnCollisionEnter", Hit(a, ra, vb - va, impulse, point, -normal, b));
+			Engine.Send(a.gameObject, "OnCollisionEnter", Hit(b, rb, impulse, point, normal));
+			Engine.Send(b.gameObject, "OnCollisionEnter", Hit(a, ra, impulse, point, -normal));
 		}
 
 		// A body meeting a non-trigger collider with no rigidbody stops on it.
@@ -206,12 +204,12 @@ namespace UnityEngine
 			body.velocity = Vector3.zero;
 		}
 
-		static Collision Hit(Collider other, Rigidbody otherBody, Vector3 relative, Vector3 impulse, Vector3 point, Vector3 normal, Collider self)
+		static Collision Hit(Collider other, Rigidbody otherBody, Vector3 impulse, Vector3 point, Vector3 normal)
 		{
 			return new Collision
 			{
-				collider = other, gameObject = other.gameObject, rigidbody = otherBody, relativeVelocity = relative, impactForceSum = impulse,
-				contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } }
+				collider = other, gameObject = other.gameObject, rigidbody = otherBody, impactForceSum = impulse,
+				contacts = new[] { new ContactPoint { point = point, normal = normal, otherCollider = other } }
 			};
 		}
 

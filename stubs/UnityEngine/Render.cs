@@ -110,8 +110,7 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public int particleCount;
-		public void Emit() { particleCount++; }
+		public void Emit() { }
 	}
 
 	public class TerrainData : Object
