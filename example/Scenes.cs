@@ -248,10 +248,10 @@ public static class Scenes
 		joystick.leftJoystickTouchTexture = Tex("joystickArea");
 		joystick.leftJoystickTexture = Tex("joystick");
 		joystick.leftJoystickBackgroundTexture = Tex("joystickBackground");
+		// The launcher's arm points up and ahead, the way it fires.
+		launcher.transform.rotation = Quaternion.Euler(45, 0, 0);
 		TrajectorySimulation aim = launcher.AddComponent<TrajectorySimulation>();
-		GameObject launchPoint = Child(launcher, "LaunchPoint", 0, 1, 0);
-		launchPoint.transform.localRotation = Quaternion.Euler(45, 0, 0);
-		aim.playerFire = launchPoint.AddComponent<PlayerFire>();
+		aim.playerFire = launcher.AddComponent<PlayerFire>();
 		aim.pointMaterial = new Material();
 		aim.sightLine = launcher.AddComponent<LineRenderer>();
 		launcher.AddComponent<LauncherCollision>();

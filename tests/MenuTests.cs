@@ -5,13 +5,20 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
+	// The splash lasts 2.5 s of real time, on a timer of its own.
+	void SplashEnds()
+	{
+		Run("wait 2.5");
+		for (int i = 0; i < 40 && !DrawnStarts("button Help"); i++) Run("wait 0.1");
+	}
+
 	[Fact]
 	public void MainMenuLeadsFromTheSplashToCreditsDifficultyAndTheLevelPicker()
 	{
 		Open("menu");
 		Assert.True(DrawnStarts("texture AlvoTroLabs-600x150"));
 		Assert.Equal(1, Sounds("CylonAlvotro"));
-		Run("wait 3");
+		SplashEnds();
 		Assert.True(DrawnStarts("button Help") && DrawnStarts("button info") && DrawnStarts("button Gear"));
 		ClickOn("button info");
 		Assert.Contains("label Credits", Drawn);
@@ -37,7 +44,7 @@ public class MenuTests : GameTest
 	public void PlayOpensTheDifficultyWindowTheFirstTimeThenALevelLoads()
 	{
 		Open("menu");
-		Run("wait 3");
+		SplashEnds();
 		ClickOn("texture Play");
 		ClickOn("texture Easy");
 		Assert.Equal(0, StateManager.Instance.DifficultyLevel);
