@@ -51,7 +51,6 @@ namespace UnityEngine
 				if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-			copy.transform.localScale = source.transform.localScale;
 			foreach (Component added in map.Values.OfType<Component>().ToList()) Engine.Awake(added);
 			return (Object)map[original];
 		}
