@@ -9,6 +9,12 @@ public class FPS_DragonFrenzy : MonoBehaviour
 	private float intervalStart = 0;
 	private float fps = 0;
 
+	// Start runs when super hero mode first enables the display.
+	void Start()
+	{
+		intervalStart = Time.realtimeSinceStartup;
+	}
+
 	void Update()
 	{
 		// Real time, so the rate still shows while the game is paused.
