@@ -18,7 +18,6 @@ public class FPS_DragonFrenzy : MonoBehaviour
 	void Update()
 	{
 		// Real time, so the rate still shows while the game is paused.
-		frames++;
 		float elapsed = Time.realtimeSinceStartup - intervalStart;
 		if (elapsed >= 0.5f)
 		{
@@ -26,6 +25,7 @@ public class FPS_DragonFrenzy : MonoBehaviour
 			frames = 0;
 			intervalStart = Time.realtimeSinceStartup;
 		}
+		frames++;
 	}
 
 	void OnGUI()

@@ -122,25 +122,21 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance(FrameTime);
-			foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
-			{
-				b.started = true;
-				Call(b, "Start");
-			}
+			foreach (MonoBehaviour b in Behaviours()) Begin(b);
 			fixedTime += Time.deltaTime;
 			while (fixedTime >= FrameTime * 0.999f)
 			{
 				fixedTime -= FrameTime;
 				float dt = Time.deltaTime;
 				Time.deltaTime = FrameTime;
-				foreach (MonoBehaviour b in Behaviours()) Call(b, "FixedUpdate");
+				foreach (MonoBehaviour b in Behaviours()) { Begin(b); Call(b, "FixedUpdate"); }
 				Physics.Step(FrameTime);
 				Time.deltaTime = dt;
 			}
-			foreach (MonoBehaviour b in Behaviours()) Call(b, "Update");
+			foreach (MonoBehaviour b in Behaviours()) { Begin(b); Call(b, "Update"); }
 			foreach (Coroutine co in coroutines.ToList()) Step(co);
 			coroutines.RemoveAll(co => co.done);
-			foreach (MonoBehaviour b in Behaviours()) Call(b, "LateUpdate");
+			foreach (MonoBehaviour b in Behaviours()) { Begin(b); Call(b, "LateUpdate"); }
 			Renderer.UpdateVisibility();
 			if (Input.mouseWentDown) Physics.MouseDown();
 			foreach (EventType type in Input.GuiEvents())
@@ -155,6 +151,14 @@ namespace UnityEngine
 			DestroyQueued();
 			if (pendingLevel != null) LoadNow(pendingLevel);
 			Input.EndFrame();
+		}
+
+		// Start comes before a behaviour's first update, also when it was enabled during this frame.
+		static void Begin(MonoBehaviour b)
+		{
+			if (b.started) return;
+			b.started = true;
+			Call(b, "Start");
 		}
 
 		internal static void Step(Coroutine co)
