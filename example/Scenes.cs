@@ -304,8 +304,9 @@ public static class Scenes
 		GameObject barrel = Body("Barrel", 9, 0.5f, 5, "Barrel", 3);
 		barrel.AddComponent<BarrellCollision>();
 		barrel.AddComponent<BuoyancyForce>();
-		Box("Water", -15, 0.5f, 15, 6, 1, 6, "Water").collider.isTrigger = true;
-		GameObject.Find("Water").AddComponent<Ocean>();
+		GameObject water = Box("Water", -15, 0.5f, 15, 6, 1, 6, "Water");
+		water.collider.isTrigger = true;
+		water.AddComponent<Ocean>();
 		Box("Lava", 15, 0.5f, 15, 6, 1, 6, "Lava").collider.isTrigger = true;
 		Make("APE_Smoke", 0, 10, 40);
 

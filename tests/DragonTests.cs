@@ -19,7 +19,7 @@ public class DragonTests : GameTest
 		Obj("DragonChaseTarget").transform.position = dragon.position + dragon.forward * 20;
 		Seconds(8);
 		Assert.Equal(1, Sounds("DragonRoar2"));
-		Assert.True(Sounds("FireBall 1") + Sounds("FireBall") > 0);
+		Assert.True(Sounds("FireBall") > 0);
 		Assert.True(Get<DragonAI>("Dragon").recentlyFiredTime > 2);
 		Global.DragonState = DragonState.Retreating;
 		Seconds(0.5f);
@@ -44,7 +44,7 @@ public class DragonTests : GameTest
 		DragonCollision dragon = Get<DragonCollision>("Dragon");
 		Assert.InRange(dragon.dragonHitPoints, 90, 99.9f);
 		Assert.Equal(250, StateManager.Instance.visibleScore);
-		Assert.Equal(1, Sounds("DragonScreech") - Output.Split('\n').Count(l => l.StartsWith("sound DragonScreech ") == false && l == "sound DragonScreech"));
+		Assert.Equal(1, Sounds("DragonScreech"));
 		dragon.dragonHitPoints = 1;
 		int dragons = Global.DragonCount;
 		Drop("Projectile3", "Dragon", 3);
