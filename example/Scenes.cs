@@ -228,6 +228,21 @@ public static class Scenes
 		return go;
 	}
 
+	// The level's dragon and the dragon prefabs that spawners and eggs load, with a waypoint distance their flight reaches.
+	static GameObject Dragon(GameObject dragon, string tag, float size, GameObject textMesh)
+	{
+		dragon.tag = tag;
+		dragon.transform.localScale = new Vector3(2 * size, size, 2 * size);
+		dragon.AddComponent<Animation>();
+		dragon.AddComponent<CharacterController>();
+		dragon.AddComponent<Rigidbody>().useGravity = false;
+		dragon.AddComponent<DragonAI>().pickNextWaypointDistance = 12;
+		dragon.AddComponent<DragonCollision>();
+		dragon.AddComponent<ScoreEffect>().textMeshPrefab = textMesh;
+		Child(dragon, "DragonFire", 0, 0, 2).AddComponent<ParticleEmitter>().emit = false;
+		return dragon;
+	}
+
 	public static void Level()
 	{
 		GameObject cam = MainCamera(0, 6, -25);
@@ -265,14 +280,9 @@ public static class Scenes
 
 		GameObject textMesh = TextMeshPrefab();
 		GameObject explosion = Prefab("Explosion");
-		GameObject dragon = Box("Dragon", 0, 10, 40, 4, 2, 4, "Dragon");
-		dragon.AddComponent<Animation>();
-		dragon.AddComponent<CharacterController>();
-		dragon.AddComponent<Rigidbody>().useGravity = false;
-		dragon.AddComponent<DragonAI>();
-		dragon.AddComponent<DragonCollision>();
-		dragon.AddComponent<ScoreEffect>().textMeshPrefab = textMesh;
-		Child(dragon, "DragonFire", 0, 0, 2).AddComponent<ParticleEmitter>().emit = false;
+		Dragon(Box("Dragon", 0, 10, 40, 1, 1, 1), "Dragon", 2, textMesh);
+		Engine.Supply("Prefabs/Dragon", Dragon(Prefab("Dragon", true), "Dragon", 2, textMesh));
+		Engine.Supply("Prefabs/DragonSmall", Dragon(Prefab("DragonSmall", true), "DragonSmall", 1, textMesh));
 		Make("DragonSpawn", 10, 10, 45).AddComponent<DragonSpawn>();
 		Box("DragonCeiling", 0, 30, 40, 100, 2, 100, "Ceiling").collider.isTrigger = true;
 

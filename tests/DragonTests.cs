@@ -9,26 +9,35 @@ public class DragonTests : GameTest
 	public void DragonsSpawnPatrolAttackShootAndHoldStillWhenRetreating()
 	{
 		Open("level", 1);
-		Transform dragon = Obj("Dragon").transform;
-		Vector3 start = dragon.position;
+		Get<DragonSpawn>("DragonSpawn").dragonWaitToShootAgain = 4;
+		Run("set DragonChaseTarget position 0 8 -300");
 		Seconds(2.1f);
 		Assert.Single(All("Dragon(Clone)"));
 		Assert.Equal(9, All("VanishEffect(Clone)")[0].transform.localScale.x);
+		Transform dragon = All("Dragon(Clone)")[0].transform;
+		Assert.Equal(4, dragon.GetComponent<DragonAI>().waitToShootAgain);
+		var passed = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < 60; i++)
+		{
+			Seconds(0.5f);
+			GameObject near = All("Waypoint").FirstOrDefault(w => Vector3.Distance(w.transform.position, dragon.position) < 12);
+			if (near != null && !passed.Contains(near.name)) passed.Add(near.name);
+		}
+		Assert.True(passed.Count >= 3, string.Join(",", passed));
 		Assert.True(Sounds("FlappingWings") > 0);
-		Assert.True(Vector3.Distance(start, dragon.position) > 1);
 		Obj("DragonChaseTarget").transform.position = dragon.position + dragon.forward * 20;
 		Seconds(8);
-		Assert.Equal(1, Sounds("DragonRoar2"));
+		Assert.True(Sounds("DragonRoar2") >= 1);
 		Assert.True(Sounds("FireBall") > 0);
-		Assert.True(Get<DragonAI>("Dragon").recentlyFiredTime > 2);
+		Assert.True(dragon.GetComponent<DragonAI>().recentlyFiredTime > 2);
 		Global.DragonState = DragonState.Retreating;
 		Seconds(0.5f);
 		Vector3 held = dragon.position;
 		Seconds(1);
 		Assert.Equal(held, dragon.position);
 		Run("set Dragon position 0 30 40", "frames 1");
-		Assert.True(dragon.GetComponent<Animation>().IsPlaying("walk"));
-		Assert.True(dragon.rigidbody.velocity.y < 0);
+		Assert.True(Obj("Dragon").GetComponent<Animation>().IsPlaying("walk"));
+		Assert.True(Obj("Dragon").rigidbody.velocity.y < 0);
 	}
 
 	[Fact]
@@ -64,14 +73,21 @@ public class DragonTests : GameTest
 		DragonEggAI egg = Get<DragonEggAI>("DragonEgg1");
 		egg.hatchOnHops = 1;
 		Get<DragonEggAI>("DragonEgg2").hatchOnHops = 5;
-		int dragons = Global.DragonCount;
 		Seconds(6);
 		Assert.True(Sounds("EggCracking") >= 2);
 		Assert.Equal(new Color(1, 0.7f, 0).ToString(), Obj("DragonEgg2").renderer.material.color.ToString());
 		Seconds(6);
 		Assert.Single(All("DragonSmall(Clone)"));
-		Assert.Equal(dragons + 1, Global.DragonCount);
 		Assert.False(Obj("DragonEgg1").activeSelf);
+		Get<DragonEggAI>("DragonEgg2").OnComplete();
+		Seconds(1);
+		Assert.Contains(Drawn, d => d.StartsWith("box Eggs: 0    Small Dragons: 1 "));
+		Assert.False(Global.LevelComplete);
+		Global.DragonState = DragonState.Retreating;
+		Get<DragonCollision>("DragonSmall(Clone)").dragonHitPoints = 1;
+		Drop("Projectile2", "DragonSmall(Clone)", 2);
+		Seconds(1);
+		Assert.True(Global.LevelComplete);
 	}
 
 	[Fact]

@@ -36,7 +36,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in scene.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
 			scene.Clear(); destroyQueue.Clear(); coroutines.Clear(); Object.all.Clear();
-			Resources.cache.Clear();
+			Resources.cache.Clear(); Resources.supplied.Clear();
 			pendingLevel = null; fixedTime = 0;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Physics.Reset();
 			Screen.width = 1024; Screen.height = 768; Screen.dpi = 0;
@@ -50,6 +50,9 @@ namespace UnityEngine
 			go.isAsset = true;
 			return go;
 		}
+
+		/// <summary>The asset that Resources.Load hands out for the path, as the build's Resources hold it.</summary>
+		public static void Supply(string path, Object asset) { Resources.supplied[path] = asset; }
 
 		/// <summary>Every object of the scene, active or not.</summary>
 		public static IEnumerable<GameObject> SceneObjects { get { return scene.Where(g => g.inScene).ToList(); } }

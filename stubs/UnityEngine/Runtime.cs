@@ -111,12 +111,12 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>(), supplied = new Dictionary<string, Object>();
 
-		/// <summary>Reads Resources/ beside the program: a PNG gives a blank texture of its size, a .prefab an empty prefab asset.</summary>
+		/// <summary>What the host supplies for the path, else reads Resources/ beside the program: a PNG gives a blank texture of its size, a .prefab an empty prefab asset.</summary>
 		public static Object Load(string path)
 		{
-			if (cache.TryGetValue(path, out Object found) && found) return found;
+			if (supplied.TryGetValue(path, out Object found) || cache.TryGetValue(path, out found) && found) return found;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path), name = Path.GetFileName(path);
 			Object asset = null;
 			if (File.Exists(file + ".png"))
