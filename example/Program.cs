@@ -52,7 +52,7 @@ public static class Program
 				Engine.Frame();
 				break;
 			case "show": foreach (string d in Engine.Drawn) Console.WriteLine(d); break;
-			case "inspect": Inspect(w[1]); break;
+			case "inspect": Inspect(string.Join(" ", w.Skip(1))); break;
 			case "set": Set(w); break;
 			case "send":
 				GameObject to = Find(w[1]);

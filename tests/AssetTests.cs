@@ -16,7 +16,9 @@ public class AssetTests : GameTest
 		VisibilityControl second = Get<VisibilityControl>("LineHolder2");
 		Assert.Equal(1, second.objectNumber.i);
 		Run("set LineHolder1 Renderer.enabled False", "frames 1");
-		Assert.False(Field<VectorLine>(Get<VisibilityControl>("LineHolder1"), "vectorLine").active);
+		Assert.False(Obj("Line1").activeSelf);
+		Run("set LineHolder1 Renderer.enabled True", "frames 1");
+		Assert.True(Obj("Line1").activeSelf);
 		Object.Destroy(Obj("LineHolder1"));
 		Run("frames 1");
 		Assert.Null(Obj("Line1"));

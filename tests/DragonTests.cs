@@ -246,6 +246,9 @@ public class DragonTests : GameTest
 		Run("release");
 		Assert.NotEqual(5, launcher.eulerAngles.y, 2);
 		float turned = launcher.eulerAngles.y;
+		Run("touch 100 650", "touch 140 650", "touch 180 650");
+		Assert.True(launcher.eulerAngles.y < turned - 0.5f);
+		turned = launcher.eulerAngles.y;
 		Global.IsAiming = true;
 		Run("hold LeftArrow 10");
 		Global.IsAiming = false;

@@ -137,7 +137,10 @@ public class MenuTests : GameTest
 		Open("level", 2);
 		Assert.Equal(2, Global.ActiveEggs);
 		Assert.Contains(Drawn, d => d.StartsWith("box Eggs: 2") && d.EndsWith("Score: 0  High Score: 0"));
-		Assert.Contains("texture 0 672 164 96", Drawn);
+		Assert.Contains("texture 0 672 162 96", Drawn);
+		Get<CannonBallTypes>("launcher").currentBall = 2;
+		Run("frames 1");
+		Assert.Contains("texture 0 672 54 96", Drawn);
 		Seconds(1.2f);
 		Assert.True(AudioController.IsPlaying("LevelMusic"));
 		ClickOn("button pause");

@@ -11,8 +11,15 @@ namespace Vectrosity
 		public Color[] colors;
 		public Material material;
 		public float[] widths;
-		public bool active = true;
 		internal GameObject drawn;
+		bool isActive = true;
+
+		/// <summary>An inactive line is not drawn: its drawn object is inactive until the line is active again.</summary>
+		public bool active
+		{
+			get { return isActive; }
+			set { isActive = value; if (drawn) drawn.SetActiveRecursively(value); }
+		}
 
 		public VectorLine(string name, Vector3[] points, Color[] colors, Material material, float width)
 		{

@@ -69,6 +69,7 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 		static GUISkin _skin, defaultSkin;
 		static Stack<Vector2> origins = new Stack<Vector2>();
+		static Stack<Rect> clips = new Stack<Rect>();
 		internal static List<string> drawn = new List<string>();
 		public static Color color = Color.white;
 
@@ -88,15 +89,24 @@ namespace UnityEngine
 		{
 			_skin = null; color = Color.white;
 			origins.Clear(); origins.Push(Vector2.zero);
+			clips.Clear(); clips.Push(new Rect(float.MinValue / 4, float.MinValue / 4, float.MaxValue / 2, float.MaxValue / 2));
 			GUILayout.Begin(new Rect(0, 0, Screen.width, Screen.height));
 		}
 
 		internal static Rect ToScreen(Rect r) { Vector2 o = origins.Peek(); return new Rect(r.x + o.x, r.y + o.y, r.width, r.height); }
 		static Vector2 Corner(Rect r) { Rect s = ToScreen(r); return new Vector2(s.x, s.y); }
+		// Only the part inside the groups shows.
+		static Rect Clip(Rect s)
+		{
+			Rect c = clips.Peek();
+			float x = Math.Max(s.x, c.x), y = Math.Max(s.y, c.y);
+			return new Rect(x, y, Math.Min(s.xMax, c.xMax) - x, Math.Min(s.yMax, c.yMax) - y);
+		}
 		internal static void Record(string what, Rect r)
 		{
 			if (Event.current.type != EventType.Repaint) return;
-			Rect s = ToScreen(r);
+			Rect s = Clip(ToScreen(r));
+			if (s.width <= 0 || s.height <= 0) return;
 			drawn.Add(string.Format("{0} {1} {2} {3} {4}", what, (int)Math.Round(s.x), (int)Math.Round(s.y), (int)Math.Round(s.width), (int)Math.Round(s.height)).Replace("  ", " "));
 		}
 		internal static void RecordText(string what)
@@ -145,8 +155,8 @@ namespace UnityEngine
 			return clientRect;
 		}
 
-		public static void BeginGroup(Rect position) { origins.Push(Corner(position)); }
-		public static void EndGroup() { origins.Pop(); }
+		public static void BeginGroup(Rect position) { clips.Push(Clip(ToScreen(position))); origins.Push(Corner(position)); }
+		public static void EndGroup() { origins.Pop(); clips.Pop(); }
 	}
 
 	/// <summary>Stacks its elements in rows of a fixed height; a horizontal group puts them side by side.</summary>

@@ -47,6 +47,7 @@ namespace UnityEngine
 		internal static bool mouseWentDown, mouseWentUp;
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches { get; private set; } = new Touch[0];
+		static Touch[] last = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -60,7 +61,7 @@ namespace UnityEngine
 			throw new ArgumentException("Input Axis " + axis + " is not setup.");
 		}
 
-		internal static void Reset() { held.Clear(); down.Clear(); mouseHeld = mouseWentDown = mouseWentUp = false; mousePosition = Vector3.zero; touches = new Touch[0]; }
+		internal static void Reset() { held.Clear(); down.Clear(); mouseHeld = mouseWentDown = mouseWentUp = false; mousePosition = Vector3.zero; touches = last = new Touch[0]; }
 		internal static void KeyDown(KeyCode key) { if (held.Add(key)) down.Add(key); }
 		internal static void KeyUp(KeyCode key) { held.Remove(key); }
 		internal static void Mouse(float guiX, float guiY) { mousePosition = new Vector3(guiX, Screen.height - guiY, 0); }
@@ -70,9 +71,15 @@ namespace UnityEngine
 			if (!pressed && mouseHeld) mouseWentUp = true;
 			mouseHeld = pressed;
 		}
+		// A finger that touched in the previous frame goes on: Moved, or Stationary where it stayed.
 		internal static void Touches(Vector2[] guiPoints)
 		{
-			touches = guiPoints.Select((p, i) => new Touch { fingerId = i, position = new Vector2(p.x, Screen.height - p.y), phase = TouchPhase.Began }).ToArray();
+			touches = guiPoints.Select((p, i) =>
+			{
+				var at = new Vector2(p.x, Screen.height - p.y);
+				TouchPhase phase = i >= last.Length ? TouchPhase.Began : (at - last[i].position).magnitude == 0 ? TouchPhase.Stationary : TouchPhase.Moved;
+				return new Touch { fingerId = i, position = at, phase = phase };
+			}).ToArray();
 		}
 		internal static IEnumerable<EventType> GuiEvents()
 		{
@@ -80,7 +87,7 @@ namespace UnityEngine
 			if (mouseWentUp) yield return EventType.MouseUp;
 			yield return EventType.Repaint;
 		}
-		internal static void EndFrame() { down.Clear(); mouseWentDown = mouseWentUp = false; touches = new Touch[0]; }
+		internal static void EndFrame() { down.Clear(); mouseWentDown = mouseWentUp = false; last = touches; touches = new Touch[0]; }
 	}
 
 	public static class Screen
