@@ -37,7 +37,7 @@ public class DragonEggAI : MonoBehaviour {
 					currentHopCount++;
 				}
 	
-		 		if(!isHatching && currentHopCount >= hatchOnHops && Global.DragonCount <= maxDragons){	
+		 		if(canHatch && !isHatching && currentHopCount >= hatchOnHops && Global.DragonCount <= maxDragons){	
 					// The dragon spawns on the egg's next collision after this launch. Update then
 					// stops hopping the egg.
 					isHatching = true;
@@ -45,7 +45,7 @@ public class DragonEggAI : MonoBehaviour {
 					rigidbody.AddForce(0, 2000, 0);
 					rigidbody.AddRelativeTorque(Random.Range(-800f, 800f), Random.Range(-800f, 800f), Random.Range(-800f, 800f));
 				}else{
-					// canHatch only gates the warning colours; the hatch branch does not check it.
+					// canHatch gates the warning colours as it gates the hatch.
 					// With 10 hops, hops 6 to 7 show orange and 8 to 9 show red.
 					if(canHatch){
 						if(currentHopCount >= (hatchOnHops-2) ){

@@ -10,6 +10,7 @@ public class StateManager
 {
 	private static StateManager instance;
 	private StateData1 data = new StateData1();
+	private int highScore;
 
 	// An egg is worth 500, a gem 5000 and a dragon 10000.
 	public int TwoStarThreshold = 5000;
@@ -51,6 +52,7 @@ public class StateManager
 		{
 			data.SetLevel(data.CurrentLevelIndex, new LevelData());
 		}
+		highScore = data.HighScore;
 	}
 
 	/// <summary>
@@ -98,9 +100,10 @@ public class StateManager
 		set { data.Stars = value; }
 	}
 
+	// The level's best score as Load found it, so a try's score is compared with the best before it.
 	public int HighScore
 	{
-		get { return data.HighScore; }
+		get { return highScore; }
 	}
 
 	public int DifficultyLevel

@@ -39,11 +39,14 @@ public class Tutorial : MonoBehaviour {
 	{
 		if(GUI.Button(new Rect(0,0,Screen.width, Screen.height),(Texture)tutorialTextures[currentTutorialPage]))
 		{
-			currentTutorialPage++;
-			// The third click loads scene 1. The index then equals Count.
-			if(currentTutorialPage >= tutorialTextures.Count)
+			// The third click loads scene 1, and the last page stays shown until it loads.
+			if(currentTutorialPage + 1 >= tutorialTextures.Count)
 			{
 				LoadGameLevel(1);
+			}
+			else
+			{
+				currentTutorialPage++;
 			}
 		}
 	}

@@ -108,7 +108,7 @@ public class DragonTests : GameTest
 	}
 
 	[Fact]
-	public void AnEggInWaterSplashesOnceAndHopsNoMoreAndHatchingWaitsForFewDragons()
+	public void AnEggInWaterSplashesOnceAndHopsNoMoreAndHatchingNeedsCanHatchAndFewDragons()
 	{
 		Open("level", 1);
 		DragonEggAI egg = Get<DragonEggAI>("DragonEgg2");
@@ -118,6 +118,10 @@ public class DragonTests : GameTest
 		Assert.False(Get<BuoyancyForce>("DragonEgg2").buoyancyDisabledUntilWet);
 		DragonEggAI first = Get<DragonEggAI>("DragonEgg1");
 		first.hatchOnHops = 1;
+		first.canHatch = false;
+		Seconds(12);
+		Assert.Empty(All("DragonSmall(Clone)"));
+		first.canHatch = true;
 		Global.DragonCount = 5;
 		Seconds(12);
 		Assert.Empty(All("DragonSmall(Clone)"));

@@ -65,6 +65,7 @@ public class MenuTests : GameTest
 		ClickOn("button Tutorial02");
 		ClickOn("button Tutorial03");
 		Assert.Contains("load 1", Output);
+		Assert.DoesNotContain("Exception", Errors);
 		Assert.Equal(2, StateManager.Instance.DifficultyLevel);
 	}
 
@@ -167,12 +168,13 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void StarsFollowTheThresholds()
+	public void StarsFollowTheThresholdsAndABetterScoreIsANewHighscore()
 	{
 		Open("level", 4);
 		StateManager.Instance.IncrementScore(10000);
 		foreach (GameObject egg in GameObject.FindGameObjectsWithTag("DragonEgg")) Object.Destroy(egg);
 		Seconds(5.1f);
+		Assert.Contains("label NEW HIGHSCORE!", Drawn);
 		Run("frames 150");
 		Assert.Equal(3, StateManager.Instance.Stars);
 		Assert.Equal(3, Drawn.Count(d => d.StartsWith("texture star")));
