@@ -63,6 +63,8 @@ public class InGameMenu : MonoBehaviour
         tweenObject = new GameObject();
         // This is the egg count at start. OnGUI recounts it on every call.
         Global.ActiveEggs = GameObject.FindGameObjectsWithTag("DragonEgg").GetLength(0);
+        // Each level counts its own dragons from 0, as each DragonAI starts.
+        Global.DragonCount = 0;
         BuildRemainingShotsTexture();
         // Shot icons are 96 px high, doubled on retina to match the 2x assets.
         _shotHeight = 96;

@@ -181,7 +181,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void OutOfShotsTheLevelFailsOnceTheSceneIsAtRest()
+	public void OutOfShotsTheLevelFailsOnceTheSceneIsAtRestAndARefreshCountsDragonsAfresh()
 	{
 		Open("level", 1);
 		Seconds(2);
@@ -199,6 +199,8 @@ public class MenuTests : GameTest
 		Assert.Contains("label Failed to Clear Level", Drawn);
 		ClickOn("texture Refresh");
 		Assert.Contains("load 1", Output);
+		Run("frames 1");
+		Assert.Equal(1, Global.DragonCount);
 	}
 
 	[Fact]
