@@ -62,6 +62,8 @@ using Vectrosity;
 	            segmentPoints[i] = segmentPoints[i-1] + vel.normalized * (hit.distance*0.8f);
 	            // and project the ricochet
 	            vel -= UnityEngine.Physics.gravity * (segmentScale-hit.distance) / vel.magnitude;
+	            // the points after the impact stand at the impact point
+	            for (int k = i + 1; k < segmentCount; k++) segmentPoints[k] = segmentPoints[i];
 	            // Leaves i at the hit segment, which the impact marker later reads. Without a hit,
 	            // i ends at segmentCount but the marker is skipped.
 	            break;

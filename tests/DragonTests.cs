@@ -287,7 +287,7 @@ public class DragonTests : GameTest
 		Assert.True(dots.widths[0] > dots.widths[10] && dots.widths[10] > dots.widths[22]);
 		Assert.True(dots.colors[1].g > dots.colors[20].g);
 		Assert.NotNull(Obj("Pulsedot"));
-		Assert.NotNull(Obj("Impactdot"));
+		Assert.Equal(Get<VectorObject>("Impactdot").points[0], dots.points[22]);
 		Assert.Equal("Ground", Get<TrajectorySimulation>("launcher").hitObject.name);
 		Assert.Equal(Color.white.ToString(), dots.colors[0].ToString());
 		Run("send launcher simulatePath 0.02", "send launcher simulatePath 0.02", "frames 1");
