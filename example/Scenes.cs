@@ -233,6 +233,7 @@ public static class Scenes
 	{
 		dragon.tag = tag;
 		dragon.transform.localScale = new Vector3(2 * size, size, 2 * size);
+		dragon.AddComponent<Collider>();
 		dragon.AddComponent<Animation>();
 		dragon.AddComponent<CharacterController>();
 		dragon.AddComponent<Rigidbody>().useGravity = false;
@@ -280,9 +281,9 @@ public static class Scenes
 
 		GameObject textMesh = TextMeshPrefab();
 		GameObject explosion = Prefab("Explosion");
-		Dragon(Box("Dragon", 0, 10, 40, 1, 1, 1), "Dragon", 2, textMesh);
-		Engine.Supply("Prefabs/Dragon", Dragon(Prefab("Dragon", true), "Dragon", 2, textMesh));
-		Engine.Supply("Prefabs/DragonSmall", Dragon(Prefab("DragonSmall", true), "DragonSmall", 1, textMesh));
+		Dragon(Make("Dragon", 0, 10, 40), "Dragon", 2, textMesh);
+		Engine.Supply("Prefabs/Dragon", Dragon(Prefab("Dragon"), "Dragon", 2, textMesh));
+		Engine.Supply("Prefabs/DragonSmall", Dragon(Prefab("DragonSmall"), "DragonSmall", 1, textMesh));
 		Make("DragonSpawn", 10, 10, 45).AddComponent<DragonSpawn>();
 		Box("DragonCeiling", 0, 30, 40, 100, 2, 100, "Ceiling").collider.isTrigger = true;
 
