@@ -334,11 +334,11 @@ public class DragonAI : MonoBehaviour {
 		float dot = Vector3.Dot(forward, direction.normalized);
 		dot = Mathf.Clamp01(dot);
 
-		// The speed factor is how well the dragon faces its goal, floored at 0.5. At moveSpeed
-		// 0.5, facing sideways gives 0.25 units per call.
+		// The speed factor is how well the dragon faces its goal, floored at 0.5. moveSpeed is in
+		// units per 1/60 s, scaled by the frame time: at 0.5, facing sideways gives 15 units a second.
 		if(dot < 0.5f) dot = 0.5f;
 
-		direction = forward * moveSpeed * dot;
+		direction = forward * moveSpeed * dot * Time.deltaTime * 60;
 		
 		CharacterController controller = GetComponent(typeof(CharacterController)) as CharacterController;
 		controller.Move(direction);

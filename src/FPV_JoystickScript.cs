@@ -504,9 +504,9 @@ public class FPV_JoystickScript : MonoBehaviour
 					movement.x = 0.0f;
 					movement.z = 0.0f;
 					
-					// Inside the dead zone the rate grows by half each frame until the clamp, for
-					// example 0.2 -> 0.3 -> 0.45 -> 0.5. Zero stays zero.
-					movex = rotationValue/2.0f;
+					// Inside the dead zone the rate halves each frame, for example 0.4 -> 0.2 ->
+					// 0.1, so the turn eases to a stop. Zero stays zero.
+					movex = -rotationValue/2.0f;
 				}
 				
 				

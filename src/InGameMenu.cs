@@ -47,6 +47,8 @@ public class InGameMenu : MonoBehaviour
     private Rect star2CurrentLocation = new Rect(-180, 100, 0, 0);
     private Rect star3CurrentLocation = new Rect(-180, 100, 0, 0);
     private bool starAnimationStarted = false;
+    private bool levelSucceeded = false;
+    private bool levelFailed = false;
     private int numberOfBonuses;
 
     void Start()
@@ -1601,9 +1603,9 @@ public class InGameMenu : MonoBehaviour
     }
     
     /// <summary>
-    /// Win and loss are checked on every OnGUI call. The level is won once no eggs and no small
-    /// dragons remain. It is lost only when shots are exhausted, enemies remain and the scene has
-    /// settled.
+    /// Win and loss are checked on every OnGUI call, and each result's menu is started once. The
+    /// level is won once no eggs and no small dragons remain. It is lost only when shots are
+    /// exhausted, enemies remain and the scene has settled.
     /// </summary>
     private void CheckLevelSucceeded()
     {
@@ -1611,18 +1613,21 @@ public class InGameMenu : MonoBehaviour
         if (Global.ActiveEggs < 1 && Global.SmallDragons < 1)
         {
             Global.LevelComplete = true;
-            StartCoroutine("ShowLevelSucceededMenu");
+            if (!levelSucceeded)
+            {
+                levelSucceeded = true;
+                StartCoroutine("ShowLevelSucceededMenu");
+            }
         }
         // check for failure
-        else if (Global.RemainingShots < 1)
+        else if (Global.RemainingShots < 1 && !levelFailed)
         {
             // out of shots
             if (Global.ActiveEggs > 0 || Global.SmallDragons > 0)
             {
-                // The loop decides on the first GameObject that has a rigidbody and whose tag
-                // holds none of EnemyProjectile, Dragon or Treasure. If that body moves faster
-                // than 5 units per second, the check waits for a later call. Otherwise the failed
-                // menu starts. No other object is examined in that call.
+                // While any GameObject that has a rigidbody and whose tag holds none of
+                // EnemyProjectile, Dragon or Treasure moves faster than 5 units per second, the
+                // check waits for a later call. Otherwise the failed menu starts.
                 object[] gos = FindObjectsOfType(typeof(GameObject));
                 foreach (GameObject go in gos)
                 {
@@ -1638,12 +1643,9 @@ public class InGameMenu : MonoBehaviour
                     {
                         return;
                     }
-                    else
-                    {
-                        StartCoroutine("ShowLevelFailedMenu");
-                        return;
-                    }
                 }
+                levelFailed = true;
+                StartCoroutine("ShowLevelFailedMenu");
             }
         }
         return;
@@ -1668,8 +1670,8 @@ public class InGameMenu : MonoBehaviour
         {
             Global.MaxAchievedLevel = Application.loadedLevel;
         }
-        // Once MaxAchievedLevel reaches 15, the victory window replaces the normal results screen.
-        if (Global.MaxAchievedLevel >= 15)
+        // Clearing level 15, the last, shows the victory window instead of the normal results screen.
+        if (Application.loadedLevel >= 15)
         {
             currentGUIMethod = new GUIMethod(FinishedGameWindow);
         }

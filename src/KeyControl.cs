@@ -9,7 +9,7 @@ public class KeyControl : MonoBehaviour
     private FireScript fireScript;
     private GUIScript guiScript;
     private LevelLogic levelLogic;
-    public float powerIncreaseMultiplier = 0.008f;
+    public float powerIncreaseMultiplier = 0.5f;
 
 	// Use this for initialization
 	void Start ()
@@ -50,8 +50,8 @@ public class KeyControl : MonoBehaviour
                 // advance timer while user presses button
                 if (fireScript.IsReady())
                 {
-                    // Scaled by deltaTime so charge rate is frame-rate independent; with 0.008 per
-                    // second, full power would take 125 seconds.
+                    // Scaled by deltaTime so charge rate is frame-rate independent; with 0.5 per
+                    // second, full power takes 2 seconds.
                     forceScale += powerIncreaseMultiplier * Time.deltaTime;
                     if (forceScale > 1)
                     {

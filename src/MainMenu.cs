@@ -149,7 +149,7 @@ public class MainMenu : MonoBehaviour {
 			if( GUI.Button( new Rect( Screen.width * 0.65f, Screen.height - ( Screen.height * 0.35f + textTopOffset ), cellWidth, cellHeight ), ( Texture )GetTexture( "Help" ), buttonStyle ) )
 			{
 				AudioController.Play( "Menu" );
-				currentGUIMethod = LoadingMenuGUI;
+				// Not through LoadingMenuGUI, whose helper would load levelToLoad in this frame instead.
 				LoadGameLevel( "Tutorial" );
 			}
 			//Credit

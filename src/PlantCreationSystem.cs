@@ -399,7 +399,7 @@ public class PlantCreationSystem : MonoBehaviour
              if (map_orientation == MAP_ORIENTATION.BOTTOM_VIEW)
              {
                 // bottom view
-                if (tree_position_map.GetPixel(tree_position_map_width-xm, tree_position_map_height-zm).a == 1)
+                if (tree_position_map.GetPixel(tree_position_map_width-xm, tree_position_map_height-zm).a != 0f)
                 {
                    if (trees_random_scale)
                    {
@@ -441,7 +441,7 @@ public class PlantCreationSystem : MonoBehaviour
              else
              {
                 // top view
-                if (tree_position_map.GetPixel(xm, tree_position_map_height-zm).a == 1)
+                if (tree_position_map.GetPixel(xm, tree_position_map_height-zm).a != 0f)
                 {
                    if (trees_random_scale)
                    {

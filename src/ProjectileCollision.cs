@@ -60,7 +60,8 @@ public class ProjectileCollision : MonoBehaviour {
 				rigidbody.useGravity = false;
 				Vector3 contactPosition = transform.position;
 				contactPosition.Set(0, transform.position.y, 0);
-				transform.rotation.Set(0,0,0,0);
+				transform.position = contactPosition;
+				transform.rotation = Quaternion.identity;
 			}
 			
 		}

@@ -83,9 +83,9 @@ public class ScoreEffect : MonoBehaviour
     {
         if (scoreTextObject != null)
         {
-            // Destroying the child is enough, but the shadow parent is kept and not destroyed
-            // here.
+            // The shadow parent goes with its child.
             Destroy(scoreTextObject);
+            Destroy(scoreTextShadowObject);
             scoreTextObject = null;
         }
     }

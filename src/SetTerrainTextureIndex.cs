@@ -32,7 +32,7 @@ public class SetTerrainTextureIndex : MonoBehaviour
                     {
                         // Every other layer on this pixel is set to 0, so this layer alone carries
                         // all the weight.
-                        alphas[i, j, textureIndex] = 100;
+                        alphas[i, j, textureIndex] = 1;
                     }
 
                     // Erase all other values associated with this pixel.

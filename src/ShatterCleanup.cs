@@ -46,6 +46,9 @@ public class ShatterCleanup : MonoBehaviour {
 					iTween.FadeTo(shardToRemove, iTween.Hash("alpha",0, "time", 3, "delay", 5, "oncomplete","OnComplete", "oncompleteparams", shardToRemove));
 					objectsToFadeOut.Remove(shardToRemove);
 				}
+			} else {
+				// A shard destroyed by other means leaves the queue.
+				objectsToFadeOut.RemoveAt(0);
 			}
 		}	
 		

@@ -163,6 +163,8 @@ using Vectrosity;
 		// if there's no line drawn, get rid of the datapoints
 		if(sightLine == null){ 
 			Vector.DestroyLine(ref dots);
+			Vector.DestroyLine(ref pulseDot);
+			Vector.DestroyLine(ref impactDot);
 			return;
 		}
 

@@ -74,8 +74,9 @@ public class TurretAI : MonoBehaviour
 	/// Called once per frame to control the current mode
 	public void Update() {
 		if(mode == "search" && currentTarget) {
-			CalculateRotation();
+			// Set first, so a lock that CalculateRotation finds at once keeps its fire mode.
 			mode = "rotate";
+			CalculateRotation();
 		}
 
 		if(mode == "rotate" && currentTarget) {

@@ -93,6 +93,15 @@ public class AssetTests : GameTest
 		Assert.True(trees.All(t => Mathf.Abs(t.transform.eulerAngles.y - 30) < 0.01f));
 		Run("set ViewportCamera position 500 0 500", "frames 1");
 		Assert.DoesNotContain(All("tree_2d_"), t => t.name.EndsWith("(Clone)"));
+		// Half of the tree map painted half transparent is painted too.
+		LoadWith(Scenes.Plants, () =>
+		{
+			Texture2D map = Get<PlantCreationSystem>("PlantCreationSystem").tree_position_map;
+			for (int x = 0; x < 8; x++)
+				for (int y = 0; y < 32; y++) map.SetPixel(x, y, new Color(1, 1, 1, 0.5f));
+		});
+		Engine.Frame();
+		Assert.Contains(Field<Vector3[]>(Get<PlantCreationSystem>("PlantCreationSystem"), "tree_pos"), p => p.x < -25);
 	}
 
 	[Fact]
@@ -120,7 +129,7 @@ public class AssetTests : GameTest
 		float[,,] map = Get<Terrain>("Terrain").terrainData.GetAlphamaps(0, 0, 8, 4);
 		for (int y = 0; y < 4; y++)
 			for (int x = 0; x < 8; x++)
-				Assert.Equal(new float[] { 0, 100, 0 }, new[] { map[y, x, 0], map[y, x, 1], map[y, x, 2] });
+				Assert.Equal(new float[] { 0, 1, 0 }, new[] { map[y, x, 0], map[y, x, 1], map[y, x, 2] });
 	}
 
 	[Fact]

@@ -50,7 +50,7 @@ public class CannonTests : GameTest
 		Seconds(20);
 		Assert.True(logic.IsOver());
 		Assert.True(DrawnStarts("texture gameOver") && DrawnStarts("texture playAgain"));
-		Assert.Contains("label 0%", Drawn);
+		Assert.Contains("label 100%", Drawn);
 		Run("click 500 600");
 		Assert.Contains("load 1", Output);
 	}
@@ -157,7 +157,7 @@ public class CannonTests : GameTest
 		Open("cannon");
 		KeyControl keys = Get<KeyControl>("Cannon-Controller");
 		Run("hold Space 60");
-		Assert.Equal(0.008f, keys.GetForceScale(), 3);
+		Assert.Equal(0.5f, keys.GetForceScale(), 3);
 		keys.powerIncreaseMultiplier = 2;
 		Run("hold Space 60");
 		Assert.Equal(1, keys.GetForceScale());

@@ -25,6 +25,15 @@ public class DragonTests : GameTest
 		}
 		Assert.True(passed.Count >= 3, string.Join(",", passed));
 		Assert.True(Sounds("FlappingWings") > 0);
+		// Half the frame time, half the flight of a frame.
+		Vector3 from = dragon.position;
+		Run("frames 1");
+		float step = Vector3.Distance(from, dragon.position);
+		Time.timeScale = 0.5f;
+		from = dragon.position;
+		Run("frames 1");
+		Assert.InRange(Vector3.Distance(from, dragon.position) / step, 0.45f, 0.55f);
+		Time.timeScale = 1;
 		Obj("DragonChaseTarget").transform.position = dragon.position + dragon.forward * 20;
 		Seconds(8);
 		Assert.True(Sounds("DragonRoar2") >= 1);
@@ -203,16 +212,17 @@ public class DragonTests : GameTest
 		Vector3 toCamera = Camera.main.transform.position - shadow.transform.position;
 		Assert.True(Vector3.Dot(shadow.transform.forward, toCamera) < 0);
 		float y = shadow.transform.position.y;
-		Seconds(5.1f);
-		Assert.Equal(y + 10, shadow.transform.position.y, 1);
-		Assert.Equal(0, shadow.renderer.material.color.a, 2);
-		Assert.Single(All("ScoreText(Clone)"));
+		Seconds(4.5f);
+		Assert.Equal(y + 9, shadow.transform.position.y, 1);
+		Assert.Equal(0.1f, shadow.renderer.material.color.a, 2);
+		Seconds(0.6f);
+		Assert.Empty(All("ScoreText(Clone)"));
 		Transform cam = Camera.main.transform;
 		Vector3 d = Quaternion.Inverse(cam.rotation) * (Obj("Gem").transform.position - cam.position);
 		float tan = Mathf.Sin(30 * Mathf.Deg2Rad) / Mathf.Cos(30 * Mathf.Deg2Rad);
 		float x = (d.x / d.z / (tan * 1024 / 768) + 1) / 2 * 1024, yy = 768 - (d.y / d.z / tan + 1) / 2 * 768;
 		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", x, yy));
-		Assert.Equal(3, All("ScoreText(Clone)").Count);
+		Assert.Equal(2, All("ScoreText(Clone)").Count);
 	}
 
 	[Fact]
@@ -234,6 +244,17 @@ public class DragonTests : GameTest
 		Assert.Equal(2, shards.Count);
 		Seconds(2);
 		Assert.True(shards.All(s => s == null));
+		// A moving piece at the head of the queue that goes some other way lets the next one fade.
+		Open("level", 1);
+		Seconds(1.2f);
+		Rigidbody wood = Obj("Wood").rigidbody;
+		wood.WakeUp();
+		wood.useGravity = false;
+		wood.velocity = Vector3.up;
+		All("Stone(Clone)")[0].SendMessage("PostSplit", new[] { Obj("Wood"), Obj("Ice") });
+		Object.Destroy(Obj("Wood"));
+		Run("frames 2");
+		Assert.NotNull(Obj("Ice").GetComponent<iTween>());
 	}
 
 	[Fact]
@@ -247,6 +268,10 @@ public class DragonTests : GameTest
 		Assert.Equal(radius, Vector3.Distance(launcher.position, pivot.position), 3);
 		Run("press 100 300", "drag 200 300", "drag 300 300");
 		Assert.True(DrawnStarts("texture joystickBackground") && DrawnStarts("texture joystick "));
+		Run("drag 100 300", "frames 60");
+		float eased = launcher.eulerAngles.y;
+		Run("frames 10");
+		Assert.Equal(eased, launcher.eulerAngles.y, 2);
 		Run("release");
 		Assert.NotEqual(5, launcher.eulerAngles.y, 2);
 		float turned = launcher.eulerAngles.y;
@@ -296,6 +321,10 @@ public class DragonTests : GameTest
 		Assert.Null(Obj("Dots"));
 		Assert.Null(Obj("Pulsedot"));
 		Assert.Null(Obj("Impactdot"));
+		Get<TrajectorySimulation>("launcher").sightLine = null;
+		Run("send launcher simulatePath 0.02", "send launcher simulatePath 0.02", "frames 1");
+		Assert.Single(All("Pulsedot"));
+		Assert.Single(All("Impactdot"));
 	}
 
 	[Fact]

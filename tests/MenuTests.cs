@@ -155,6 +155,8 @@ public class MenuTests : GameTest
 		Seconds(5.1f);
 		Assert.Contains("label Level Cleared!", Drawn);
 		Assert.Equal(9, All("VanishEffect(Clone)")[0].transform.localScale.x);
+		// One of the two dragons flies off, once.
+		Assert.Single(GameObject.FindGameObjectsWithTag("Dragon"));
 		Seconds(1);
 		Assert.True(DrawnStarts("texture star"));
 		Assert.Equal(1, StateManager.Instance.Stars);
@@ -186,7 +188,7 @@ public class MenuTests : GameTest
 		Open("level", 1);
 		Seconds(2);
 		Get<CannonBallTypes>("launcher").currentBall = 4;
-		// The first body that is no dragon, egg or treasure tells whether the scene is at rest.
+		// The scene is at rest once no body but dragons, eggs and treasure moves.
 		Rigidbody wood = Obj("Wood").rigidbody;
 		wood.WakeUp();
 		wood.useGravity = false;
@@ -197,6 +199,7 @@ public class MenuTests : GameTest
 		wood.velocity = Vector3.zero;
 		Seconds(3.1f);
 		Assert.Contains("label Failed to Clear Level", Drawn);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Dragon"));
 		ClickOn("texture Refresh");
 		Assert.Contains("load 1", Output);
 		Run("frames 1");
@@ -206,7 +209,14 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ClearingLevelFifteenShowsTheVictoryWindowAndCloseTheMainMenu()
 	{
-		Open("level", 15);
+		Global.MaxAchievedLevel = 15;
+		Open("level", 3);
+		foreach (GameObject egg in GameObject.FindGameObjectsWithTag("DragonEgg")) Object.Destroy(egg);
+		Seconds(5.1f);
+		Assert.Contains("label Level Cleared!", Drawn);
+		ClickOn("texture Levels");
+		ClickOn("button 15");
+		Run("frames 1");
 		foreach (GameObject egg in GameObject.FindGameObjectsWithTag("DragonEgg")) Object.Destroy(egg);
 		Seconds(5.1f);
 		Assert.Contains("label Victory!", Drawn);

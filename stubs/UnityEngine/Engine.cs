@@ -210,8 +210,8 @@ namespace UnityEngine
 			Object.all.Remove(o);
 		}
 
-		// The first request of a frame is the level that loads.
-		internal static void RequestLevel(object level) { if (pendingLevel == null) pendingLevel = level; }
+		// The last request of a frame is the level that loads.
+		internal static void RequestLevel(object level) { pendingLevel = level; }
 
 		/// <summary>Replaces the scene with the level's objects at once, as the end of a frame does.</summary>
 		public static void LoadNow(object level)
