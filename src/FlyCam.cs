@@ -12,9 +12,9 @@ public class FlyCam : MonoBehaviour {
 		if(WaypointCam.waypoints.Length>0)	{
 			// Distance to the target is measured in the camera's local space before it moves, so
 			// the advance check uses this frame's starting position.
-			Vector3 relativePos = transform.InverseTransformPoint(new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z));
+			Vector3 relativePos = transform.InverseTransformPoint(WaypointCam.waypoints[currentWaypoint].position);
 			
-			Vector3 point = new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z);
+			Vector3 point = WaypointCam.waypoints[currentWaypoint].position;
 			var rotation = Quaternion.LookRotation(point - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * rotateSpeed);
 			

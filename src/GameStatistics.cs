@@ -32,7 +32,7 @@ public class GameStatistics : ScriptableObject {
 	/// </summary>
 	public float GetAccuracy()
 	{
-		return ballsFired > 0 ? (float)shots.Count / (float)ballsFired : 0;
+		return ballsFired > 0 ? (float)shots.Count / ballsFired : 0;
 	}
 
 	public void ShotMade()

@@ -284,9 +284,6 @@ public class InGameMenu : MonoBehaviour
         // store the resources in a temporary texture
         int textureWidth = 146;
         int textureHeight = 256;
-        int savedSpan = -16;
-        int spanX = 0;
-        int spanY = 0;
         Texture2D cannonBallIcon1x = GetTexture("CannonBallIcon1x") as Texture2D;
         Texture2D fireBallIcon = GetTexture("FireBallIcon") as Texture2D;
         Texture2D cannonBallIcon2x = GetTexture("CannonBallIcon2x") as Texture2D;
@@ -297,7 +294,6 @@ public class InGameMenu : MonoBehaviour
         }
         // create the temporary texture that all shot images get chopped out and pasted into.
         Texture2D remainingShotTexture = new Texture2D(textureWidth * (remainingShots.Count - 1), textureHeight, TextureFormat.RGBA32, false);
-        int shotTextureIndex = 0;
         for (int i = 0; i < remainingShots.Count - 1; i++)
         {
             // Shot type 0 and any unknown value use the 1x cannonball icon. Type 1 uses the
@@ -308,14 +304,14 @@ public class InGameMenu : MonoBehaviour
             Color[] color;
             switch (shotType)
             {
-                case (0):
+                case 0:
                 default:
                     color = cannonBallIcon1x.GetPixels(55, 0, textureWidth, textureHeight);
                     break;
-                case (1):
+                case 1:
                     color = fireBallIcon.GetPixels(55, 0, textureWidth, textureHeight);
                     break;
-                case (2):
+                case 2:
                     color = cannonBallIcon2x.GetPixels(55, 0, textureWidth, textureHeight);
                     break;
 
@@ -429,7 +425,6 @@ public class InGameMenu : MonoBehaviour
     private void OptionsWindowHelper(int windowID)
     {
         GUIStyle blockStyleBlock = GUI.skin.GetStyle("LegendaryText");
-        GUIContent sizeProbe;
         int spikeCoverage = 10;
         if (Screen.height <= 320)
         {
@@ -543,7 +538,6 @@ public class InGameMenu : MonoBehaviour
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - shiftYY * 2);
         AddSpikes(fullScreenRect.width);
         GUIStyle blockStyleBlock = GUI.skin.GetStyle("LegendaryText");
-        GUIContent sizeProbe;
 
         GUILayout.BeginVertical();
         GUILayout.Space(2.0f);
@@ -662,7 +656,7 @@ public class InGameMenu : MonoBehaviour
             {
                 // level is 0-based. Stars are stored under level + 1, and level + 1 is the build
                 // index that gets loaded.
-                int level = menuFirstLevelIndex + j + ((i) * totalColumns);
+                int level = menuFirstLevelIndex + j + i * totalColumns;
                 int h = (i * rows) + yStart + yPadding + yPadding2;
                 int x = j * xWidthSize + startXPosition + xPadding;
                 // A level past MaxAchievedLevel shows a locked button that does nothing, unless
@@ -697,7 +691,7 @@ public class InGameMenu : MonoBehaviour
                         }
                     }
 
-                    if (GUI.Button(levelRect, levelList[levelIndex] as Texture, buttonStyle))
+                    if (GUI.Button(levelRect, levelList[levelIndex], buttonStyle))
                     {
                         AudioController.Play("Menu");
                         levelToLoad = level + 1;
@@ -1137,7 +1131,7 @@ public class InGameMenu : MonoBehaviour
         GUILayout.EndVertical();
 
         GUILayout.BeginVertical();
-        float scoreYOffset = (float)fullScreenRect.height / 4.0f;
+        float scoreYOffset = fullScreenRect.height / 4.0f;
         GUILayout.Space(scoreYOffset);
         GUILayout.Label(string.Empty, "Divider");
         // "N0" adds group separators for the culture, for example 12345 as "12,345" in English.
@@ -1224,7 +1218,7 @@ public class InGameMenu : MonoBehaviour
                 }
                 switch (numberOfBonuses)
                 {
-                    case (1): {
+                    case 1: {
 
                             // This is x for a centred star. For an 800 px wide window with 150 px
                             // stars it is 325. With three stars and a 5 px gap they land at 170,
@@ -1241,7 +1235,7 @@ public class InGameMenu : MonoBehaviour
                             BeginAnimateStarBonus();
                         break;
                     }
-                    case (2):
+                    case 2:
                     {
                         float oneStarBonusWidthLocation = fullScreenRect.width / 2.0f - (starWidthSize / 2.0f);
                         starAnimationStates.Clear();
@@ -1265,7 +1259,7 @@ public class InGameMenu : MonoBehaviour
                         BeginAnimateStarBonus();
                             break;
                     }
-                    case (3):
+                    case 3:
                     {
                         float oneStarBonusWidthLocation = fullScreenRect.width / 2.0f - (starWidthSize / 2.0f);
                         starAnimationStates.Clear();
@@ -1544,7 +1538,6 @@ public class InGameMenu : MonoBehaviour
         // without rebuilding the texture. At 0 or 1 shots the width is zero or negative and
         // nothing shows.
         int width = ((Global.RemainingShots-1) * _shotWidth);
-        int savedSpan = -8;
         
         Rect groupRect = new Rect(0, Screen.height - _shotHeight, width, _shotHeight);
         // crop the area from the resource shot figure out how much we have and display it 
@@ -1714,7 +1707,6 @@ public class InGameMenu : MonoBehaviour
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height + shiftYY * 2);
         AddSpikes(fullScreenRect.width);
         GUIStyle blockStyleBlock = GUI.skin.GetStyle("LegendaryText");
-        GUIContent sizeProbe;
 
         GUILayout.BeginVertical();
         GUILayout.Space(20.0f);

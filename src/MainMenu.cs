@@ -141,19 +141,19 @@ public class MainMenu : MonoBehaviour {
 		// We have to do the main menu with images instead of labels as originally
 		// designed since we have to have specific fonts used. Load the main menu
 		// background first since that will fill up the screen
-		GUI.DrawTexture( new Rect( 0, 0, Screen.width, Screen.height), ( Texture )GetTexture( "MainMenu1" ), ScaleMode.ScaleAndCrop, true );
+		GUI.DrawTexture( new Rect( 0, 0, Screen.width, Screen.height), GetTexture( "MainMenu1" ), ScaleMode.ScaleAndCrop, true );
 
 		if( !showCredits )
 		{
 			//Help
-			if( GUI.Button( new Rect( Screen.width * 0.65f, Screen.height - ( Screen.height * 0.35f + textTopOffset ), cellWidth, cellHeight ), ( Texture )GetTexture( "Help" ), buttonStyle ) )
+			if( GUI.Button( new Rect( Screen.width * 0.65f, Screen.height - ( Screen.height * 0.35f + textTopOffset ), cellWidth, cellHeight ), GetTexture( "Help" ), buttonStyle ) )
 			{
 				AudioController.Play( "Menu" );
 				// Not through LoadingMenuGUI, whose helper would load levelToLoad in this frame instead.
 				LoadGameLevel( "Tutorial" );
 			}
 			//Credit
-			if( GUI.Button( new Rect( Screen.width * 0.66f + cellWidth, Screen.height - ( Screen.height * 0.35f + textTopOffset ), cellWidth, cellHeight ), ( Texture )GetTexture( "info" ), buttonStyle ) )
+			if( GUI.Button( new Rect( Screen.width * 0.66f + cellWidth, Screen.height - ( Screen.height * 0.35f + textTopOffset ), cellWidth, cellHeight ), GetTexture( "info" ), buttonStyle ) )
 			{
 				AudioController.Play( "Menu" );
 				currentGUIMethod = CreditsWindow;
@@ -187,7 +187,7 @@ public class MainMenu : MonoBehaviour {
 			// The left edge is centre minus 0.4 of the width, so the button sits slightly right of
 			// centre. On 1024x768: 460.8, 405.3, 128 x 140.8.
 			Rect playButton = new Rect(winRect.width / 2 - PlayButton_width / 2.5f, winRect.height / 2 + cellHeight / 6, PlayButton_width, PlayButton_height);
-			GUI.DrawTexture( playButton, (Texture)GetTexture( "Play" ) );		
+			GUI.DrawTexture( playButton, GetTexture( "Play" ) );		
 
 			// Check to see if play button has been pressed
 			if(GUI.Button(playButton, string.Empty, buttonStyle))
@@ -352,7 +352,7 @@ public class MainMenu : MonoBehaviour {
 		// We have to do the main menu with images instead of labels as originally
 		// designed since we have to have specific fonts used. Load the main menu
 		// background first since that will fill up the screen
-		GUI.DrawTexture( new Rect( 0, 0, Screen.width, Screen.height), (Texture)GetTexture( "MainMenu2" ), ScaleMode.ScaleAndCrop, true);	
+		GUI.DrawTexture( new Rect( 0, 0, Screen.width, Screen.height), GetTexture( "MainMenu2" ), ScaleMode.ScaleAndCrop, true);	
 		
 		// Pauses time-based updates while loading. LoadGameLevel sets the scale back to 1.
 		Time.timeScale = 0;
@@ -833,7 +833,7 @@ public class MainMenu : MonoBehaviour {
 			
 			Rect easyButton = new Rect( winRect.width / 4 - width / 2, settingXXXX, width, height );
 			
-			GUI.DrawTexture( easyButton, ( Texture )GetTexture( "Easy" ), ScaleMode.ScaleToFit, true); 
+			GUI.DrawTexture( easyButton, GetTexture( "Easy" ), ScaleMode.ScaleToFit, true); 
 			if(GUI.Button( easyButton, string.Empty, buttonStyle))
 			{
 				// Saves the choice and marks the screen visited, so later Play presses skip it.
@@ -855,7 +855,7 @@ public class MainMenu : MonoBehaviour {
 
 			Rect mediumButton = new Rect( winRect.width/2 - width / 2, settingXXXX, width, height );
 			
-			GUI.DrawTexture( mediumButton, ( Texture )GetTexture( "Medium" ), ScaleMode.ScaleToFit, true ); 
+			GUI.DrawTexture( mediumButton, GetTexture( "Medium" ), ScaleMode.ScaleToFit, true ); 
 			if(GUI.Button( mediumButton, string.Empty, buttonStyle ))
 			{
 				StateManager.Instance.DifficultyLevel = (int)DifficultyLevel.Normal;
@@ -875,7 +875,7 @@ public class MainMenu : MonoBehaviour {
 			}	
 			
 			Rect hardButton = new Rect( winRect.width / 4 * 3 - width / 2, settingXXXX, width, height );
-			GUI.DrawTexture( hardButton, ( Texture )GetTexture( "Hard" ), ScaleMode.ScaleToFit, true ); 
+			GUI.DrawTexture( hardButton, GetTexture( "Hard" ), ScaleMode.ScaleToFit, true ); 
 			if(GUI.Button(hardButton, string.Empty, buttonStyle ))
 			{
 				StateManager.Instance.DifficultyLevel = (int)DifficultyLevel.Hard;

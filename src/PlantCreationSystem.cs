@@ -240,7 +240,7 @@ public class PlantCreationSystem : MonoBehaviour
          destroy_summer_trees();
          destroy_winter_trees();
       }
-      else if ((int)tree_type == (int)TREE_TYPE.SUMMER_TREES)
+      else if (tree_type == TREE_TYPE.SUMMER_TREES)
       {
          tree_list[0]  = summertree_2d_0001;
          tree_list[1]  = summertree_2d_0002;

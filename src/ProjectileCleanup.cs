@@ -19,7 +19,7 @@ public class ProjectileCleanup : MonoBehaviour {
 		
 		ContactPoint contactPoint = collision.contacts[0];
 		
-		string objectName = collision.contacts[0].otherCollider.gameObject.tag;
+		string objectName = contactPoint.otherCollider.gameObject.tag;
 		
 		// Matching is by tag prefix, so "Terrain" already covers "Terrain-Lake".
 		if ( objectName.StartsWith( "Ground" ) ||

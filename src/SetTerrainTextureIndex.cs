@@ -8,7 +8,7 @@ public class SetTerrainTextureIndex : MonoBehaviour
 
     public int terrainTextureIndex = 0;
 
-    new void Start()
+    void Start()
     {
         Terrain terrainObject = gameObject.GetComponent(typeof(Terrain)) as Terrain;
 

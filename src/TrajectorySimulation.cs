@@ -124,7 +124,7 @@ using Vectrosity;
             float lerp = 0f; 
             // With 23 dots and a peak of 30, dot 0 is 30 wide and dot 22 is about 1.3, so widths
             // never reach zero.
-            if (j > 0) lerp =  (float) j / (float) dotCount;
+            if (j > 0) lerp =  (float) j / dotCount;
             newWidth[j] = width_peak - width_peak * lerp;
         }
 		#endregion
@@ -137,7 +137,7 @@ using Vectrosity;
 		// Also calculate the current pulse width at this point
 		float pulseWidth = 0f;
         // Same formula as the dot widths, so the pulse dot matches the dot it covers.
-        if (pulseIndex > 0) pulseWidth = (float) pulseIndex / (float) dotCount;
+        if (pulseIndex > 0) pulseWidth = (float) pulseIndex / dotCount;
         float pulsePointWidth = width_peak - width_peak * pulseWidth;
 
 		// Draw the pulse dot
