@@ -49,7 +49,7 @@ public class DragonEggAI : MonoBehaviour {
 					// With 10 hops, hops 6 to 7 show orange and 8 to 9 show red.
 					if(canHatch){
 						if(currentHopCount >= (hatchOnHops-2) ){
-							renderer.material.SetColor("_Color", new Color(1.0f, 0.40f, 0.40f) );
+							renderer.material.SetColor("_Color", criticalHatchColor );
 						}else if(currentHopCount >= (hatchOnHops-4)) {
 							renderer.material.SetColor("_Color", warningHatchColor );
 						}

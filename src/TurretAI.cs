@@ -156,8 +156,7 @@ public class TurretAI : MonoBehaviour
 				// gets NaN.
 				elevAngle = 0.5f * Mathf.Asin(y * toTarget.magnitude / projectileSpeedSq);
 				if(!float.IsNaN(elevAngle)) {
-					// Radians to degrees.
-					elevAngle = 57.29578f * elevAngle;
+					elevAngle = Mathf.Rad2Deg * elevAngle;
 				} else {
 					elevAngle = -89;
 				}
