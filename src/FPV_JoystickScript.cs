@@ -375,14 +375,14 @@ public class FPV_JoystickScript : MonoBehaviour
 						leftJoystickCurrentCenter.y = leftJoystickCenter.y * sh + (joystickMaxRadius - joystickTextureSize * 0.5f) * c.y / magnitude;
 					}					
 
-					Vector2 wertev;
+					Vector2 knobOffset;
 					float speed;
 
-					wertev.x = leftJoystickCurrentCenter.x - leftJoystickCenter.x * sw;
-					wertev.y = leftJoystickCurrentCenter.y - leftJoystickCenter.y * sh;
+					knobOffset.x = leftJoystickCurrentCenter.x - leftJoystickCenter.x * sw;
+					knobOffset.y = leftJoystickCurrentCenter.y - leftJoystickCenter.y * sh;
 					// With the defaults this is (d - 8) / 92, so full deflection (d = 100) gives
 					// 1. It is negative inside the 8 px dead zone.
-					speed = (wertev.magnitude - joystickMinRadius) / (joystickMaxRadius - joystickMinRadius - joystickTextureSize * 0.5f);
+					speed = (knobOffset.magnitude - joystickMinRadius) / (joystickMaxRadius - joystickMinRadius - joystickTextureSize * 0.5f);
 					
 					
 					if(Global.CanMoveLauncher == true)

@@ -244,7 +244,7 @@ public class GUIScript : MonoBehaviour
         int top = (int)(verticalCenter - totalHeight / 2);
 
         // draw all items
-        int oldOverIndex = -1;
+        int newOverIndex = -1;
         for (int i = 0; i < numItems; i++)
         {
             int index = (int)items[i];
@@ -257,18 +257,18 @@ public class GUIScript : MonoBehaviour
             if (rects[index].Contains(mousePosition))
             {
                 texture = texturesOver[index];
-                oldOverIndex = index;
+                newOverIndex = index;
             }
             GUI.DrawTexture(rects[index], texture);
         }
 
         // check if mouse in
-        if (oldOverIndex >= 0)
+        if (newOverIndex >= 0)
         {
-            if (overIndex != oldOverIndex)
+            if (overIndex != newOverIndex)
             {
                 // mouse over, play sound
-                overIndex = oldOverIndex;
+                overIndex = newOverIndex;
                 audio.PlayOneShot(overSound);
             }
         }

@@ -334,8 +334,8 @@ public class InGameMenu : MonoBehaviour
     public void MainMenuGUI() // Delegate function
     {
         GUI.skin = customSkin;
-        GUIStyle blockStyle = GUI.skin.GetStyle("button");
-        blockStyle.fontSize = 24;
+        GUIStyle skinButtonStyle = GUI.skin.GetStyle("button");
+        skinButtonStyle.fontSize = 24;
         Rect fullScreenRect = new Rect(0, 0, Screen.width, Screen.height);
         
         int xButtonSpace = 6; // each button has a space to the left of it
@@ -411,27 +411,27 @@ public class InGameMenu : MonoBehaviour
     public void OptionsWindow()
     {
         GUI.skin = customSkin;
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (Screen.height <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = Screen.width / 15;
-        int shiftYY = Screen.height / spikeCoverage;
+        int shiftYY = Screen.height / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - shiftYY);
         GUI.Window(0, fullScreenRect, OptionsWindowHelper, "");
     }
 
     private void OptionsWindowHelper(int windowID)
     {
-        GUIStyle blockStyleBlock = GUI.skin.GetStyle("LegendaryText");
-        int spikeCoverage = 10;
+        GUIStyle labelStyle = GUI.skin.GetStyle("LegendaryText");
+        int maxCellRows = 10;
         if (Screen.height <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = Screen.width / 15;
-        int shiftYY = Screen.height / spikeCoverage;
+        int shiftYY = Screen.height / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - shiftYY);
         AddSpikes(fullScreenRect.width);
 
@@ -450,10 +450,10 @@ public class InGameMenu : MonoBehaviour
         GUILayout.Label("Choose Level of Difficulty", "LegendaryText");
 
         // easy
-        Rect newWidthRect = new Rect((fullScreenRect.width / 4f) - (buttonWidthVar / 2), yStart, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(newWidthRect, GetTexture("Easy"), ScaleMode.ScaleToFit, true);
+        Rect easyRect = new Rect((fullScreenRect.width / 4f) - (buttonWidthVar / 2), yStart, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(easyRect, GetTexture("Easy"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(newWidthRect, string.Empty, buttonStyle))
+        if (GUI.Button(easyRect, string.Empty, buttonStyle))
         {
             // The difficulty is saved right away. It takes effect through SetFeatures only when
             // the next scene starts.
@@ -473,10 +473,10 @@ public class InGameMenu : MonoBehaviour
         }
 
         // medium
-        Rect baseBodiesRect = new Rect((fullScreenRect.width / 2) - (buttonWidthVar / 2), yStart, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(baseBodiesRect, GetTexture("Medium"), ScaleMode.ScaleToFit, true);
+        Rect mediumRect = new Rect((fullScreenRect.width / 2) - (buttonWidthVar / 2), yStart, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(mediumRect, GetTexture("Medium"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(baseBodiesRect, string.Empty, buttonStyle))
+        if (GUI.Button(mediumRect, string.Empty, buttonStyle))
         {
             StateManager.Instance.DifficultyLevel = 1;
             StateManager.Instance.DifficultyLevelWindowVisited = 1;
@@ -494,10 +494,10 @@ public class InGameMenu : MonoBehaviour
         }
         
         // hard
-        Rect methodCollidersRect = new Rect((fullScreenRect.width / 4f) * 3 - (buttonWidthVar / 2), yStart, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(methodCollidersRect, GetTexture("Hard"), ScaleMode.ScaleToFit, true);
+        Rect hardRect = new Rect((fullScreenRect.width / 4f) * 3 - (buttonWidthVar / 2), yStart, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(hardRect, GetTexture("Hard"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(methodCollidersRect, string.Empty, buttonStyle))
+        if (GUI.Button(hardRect, string.Empty, buttonStyle))
         {
             StateManager.Instance.DifficultyLevel = 2;
             StateManager.Instance.DifficultyLevelWindowVisited = 1;
@@ -537,7 +537,7 @@ public class InGameMenu : MonoBehaviour
         int shiftYY = 0;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - shiftYY * 2);
         AddSpikes(fullScreenRect.width);
-        GUIStyle blockStyleBlock = GUI.skin.GetStyle("LegendaryText");
+        GUIStyle labelStyle = GUI.skin.GetStyle("LegendaryText");
 
         GUILayout.BeginVertical();
         GUILayout.Space(2.0f);
@@ -621,7 +621,7 @@ public class InGameMenu : MonoBehaviour
 			GetTexture("30")
 		};
 
-        GUIStyle blockStyle = GUI.skin.GetStyle("button");
+        GUIStyle skinButtonStyle = GUI.skin.GetStyle("button");
         int shiftXX = Screen.width / 25;
         int shiftYY = 0;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height + shiftYY * 2);
@@ -632,13 +632,13 @@ public class InGameMenu : MonoBehaviour
         // grid packs tighter.
         int xSize = Convert.ToInt32((fullScreenRect.width - (fullScreenRect.width * 0.01)));
         int xWidthSize = xSize / totalColumns;
-        int rows = Convert.ToInt32(fullScreenRect.height/(totalRows + 1));
+        int rowHeight = Convert.ToInt32(fullScreenRect.height/(totalRows + 1));
         double reduceXSizeByPercentage = 0.45;
         double reduceYSizeByPercentage = 0.45;
         int buttonWidthVar = Convert.ToInt32(xWidthSize * reduceXSizeByPercentage);
-        int buttonHeightVar = Convert.ToInt32(rows * reduceYSizeByPercentage);
+        int buttonHeightVar = Convert.ToInt32(rowHeight * reduceYSizeByPercentage);
         xWidthSize = xWidthSize - Convert.ToInt32((xWidthSize / 6));
-        rows = rows - Convert.ToInt32((rows / 3));
+        rowHeight = rowHeight - Convert.ToInt32((rowHeight / 3));
         int startXPosition = Convert.ToInt32((fullScreenRect.width * 0.08));
         int yStart = 25;
 		int xPadding = Convert.ToInt32((fullScreenRect.width/22));
@@ -646,7 +646,7 @@ public class InGameMenu : MonoBehaviour
         // At 320 px or less of height, the rows are spaced by button height plus 3 px.
         if(fullScreenRect.height <= 320)
         {
-            rows = buttonHeightVar + 3;
+            rowHeight = buttonHeightVar + 3;
         }
         int yPadding2 = 25;
         int levelIndex = menuFirstLevelIndex;
@@ -657,7 +657,7 @@ public class InGameMenu : MonoBehaviour
                 // level is 0-based. Stars are stored under level + 1, and level + 1 is the build
                 // index that gets loaded.
                 int level = menuFirstLevelIndex + j + i * totalColumns;
-                int h = (i * rows) + yStart + yPadding + yPadding2;
+                int h = (i * rowHeight) + yStart + yPadding + yPadding2;
                 int x = j * xWidthSize + startXPosition + xPadding;
                 // A level past MaxAchievedLevel shows a locked button that does nothing, unless
                 // SuperHeroMode unlocks all levels.
@@ -733,8 +733,8 @@ public class InGameMenu : MonoBehaviour
         int xOffset = xSize / 4;
         int yOffset = xSize / 4;
 
-        GUIStyle blockStyle = GUI.skin.GetStyle("button");
-        blockStyle.fontSize = 24;
+        GUIStyle skinButtonStyle = GUI.skin.GetStyle("button");
+        skinButtonStyle.fontSize = 24;
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), GetTexture("MainMenu2"), ScaleMode.ScaleAndCrop, true);
         // back to menu
         if (GUI.Button(new Rect(xOffset, Screen.height - (ySize + yOffset), xSize, ySize), GetTexture("Left"), buttonStyle))
@@ -753,8 +753,8 @@ public class InGameMenu : MonoBehaviour
         int ySize = Convert.ToInt32(Screen.height * (0.12));
         int xOffset = xSize / 4;
         int yOffset = xSize / 4;
-        GUIStyle blockStyle = GUI.skin.GetStyle("button");
-        blockStyle.fontSize = 24;
+        GUIStyle skinButtonStyle = GUI.skin.GetStyle("button");
+        skinButtonStyle.fontSize = 24;
         // show the pause menu
         if (GUI.Button(new Rect(Screen.width - (xSize), Screen.height - (ySize), xSize, ySize), GetTexture("pause"), buttonStyle))
         {
@@ -780,8 +780,8 @@ public class InGameMenu : MonoBehaviour
     /// </summary>
     public void AddSpikes(float winX)
     {
-        int zSize = 22; // default size, spikeMid is 20 + 2 = 22
-        float iterations = Mathf.Floor(winX - 152) / zSize;
+        int spikeWidth = 22; // default size, spikeMid is 20 + 2 = 22
+        float iterations = Mathf.Floor(winX - 152) / spikeWidth;
         GUILayout.BeginHorizontal();
         GUILayout.Label(string.Empty, "SpikeLeft");
         for (float i = 0; i < iterations; i++)
@@ -794,8 +794,8 @@ public class InGameMenu : MonoBehaviour
 
     private void SetTextColor(Color textColor)
     {
-        GUIStyle blockStyle = GUI.skin.GetStyle("LegendaryText");
-        blockStyle.normal.textColor = textColor;
+        GUIStyle textStyle = GUI.skin.GetStyle("LegendaryText");
+        textStyle.normal.textColor = textColor;
     }
 
     /// <summary>
@@ -811,20 +811,20 @@ public class InGameMenu : MonoBehaviour
         {
             style = "LegendaryText2x";
         }
-        GUIStyle blockStyle = GUI.skin.GetStyle(style);
-        blockStyle.normal.textColor = Color.black;
+        GUIStyle textStyle = GUI.skin.GetStyle(style);
+        textStyle.normal.textColor = Color.black;
     }
 
     public void PauseMenuGUIHelper(int windowID)
     {
         SetDefaultTextColor();
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (Screen.height <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = Screen.width / 15;
-        int shiftYY = Screen.height / spikeCoverage;
+        int shiftYY = Screen.height / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - shiftYY);
 
         // board size
@@ -845,10 +845,10 @@ public class InGameMenu : MonoBehaviour
         int buttonHeightVar = Convert.ToInt32(ySize * optionsButtonScale);
         int yPos = 20;
         
-        Rect baseBodiesRect = new Rect((fullScreenRect.width / 4) - (buttonWidthVar / 2), yPos + 60, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(baseBodiesRect, GetTexture("Levels"), ScaleMode.ScaleToFit, true);
+        Rect levelsRect = new Rect((fullScreenRect.width / 4) - (buttonWidthVar / 2), yPos + 60, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(levelsRect, GetTexture("Levels"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(baseBodiesRect, string.Empty, buttonStyle))
+        if (GUI.Button(levelsRect, string.Empty, buttonStyle))
         {
             AudioController.Play("Menu");
             currentGUIMethod = new GUIMethod(PickLevelMenuGUI);
@@ -885,13 +885,13 @@ public class InGameMenu : MonoBehaviour
         GUI.skin = customSkin;
         Time.timeScale = 0f;
         AudioController.EnableMusic(false);
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (Screen.height <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = Screen.width / 15;
-        int shiftYY = Screen.height / spikeCoverage;
+        int shiftYY = Screen.height / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - (shiftYY * 4));
         GUI.Window(0, fullScreenRect, PauseMenuGUIHelper, "");
     }
@@ -1074,13 +1074,13 @@ public class InGameMenu : MonoBehaviour
         GUI.skin = customSkin;
         int winWidth = GetScreenWidth();
         int winHeight = GetScreenHeight();
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (winHeight <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = winWidth / 15;
-        int shiftYY = winHeight / spikeCoverage;
+        int shiftYY = winHeight / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, 0, winWidth - shiftXX * 2, winHeight);
 
         // MaxAchievedLevel only ever rises. It is the build index of the cleared level and unlocks
@@ -1115,13 +1115,13 @@ public class InGameMenu : MonoBehaviour
         Time.timeScale = 0f;
         int winWidth = GetScreenWidth();
         int winHeight = GetScreenHeight();
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (winHeight <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = winWidth / 15;
-        int shiftYY = winHeight / spikeCoverage;
+        int shiftYY = winHeight / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, 0, winWidth - shiftXX * 2, winHeight);
         AddSpikes(fullScreenRect.width);
         GUILayout.BeginVertical();
@@ -1135,8 +1135,8 @@ public class InGameMenu : MonoBehaviour
         GUILayout.Space(scoreYOffset);
         GUILayout.Label(string.Empty, "Divider");
         // "N0" adds group separators for the culture, for example 12345 as "12,345" in English.
-        string highScore = StateManager.Instance.visibleScore.ToString("N0");
-        WriteText("Score: " + highScore, "LegendaryText");
+        string score = StateManager.Instance.visibleScore.ToString("N0");
+        WriteText("Score: " + score, "LegendaryText");
         // The comparison uses Score, while the text shows visibleScore.
         if (StateManager.Instance.Score > StateManager.Instance.HighScore)
         {
@@ -1155,10 +1155,10 @@ public class InGameMenu : MonoBehaviour
         int buttonWidthVar = Convert.ToInt32(xSize * optionsButtonScale);
         int buttonHeightVar = Convert.ToInt32(ySize * optionsButtonScale);
         int yPos = 0;
-        Rect baseBodiesRect = new Rect((fullScreenRect.width / 4) - (buttonWidthVar / 2), fullScreenRect.height - buttonHeightVar - yPos, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(baseBodiesRect, GetTexture("Levels"), ScaleMode.ScaleToFit, true);
+        Rect levelsRect = new Rect((fullScreenRect.width / 4) - (buttonWidthVar / 2), fullScreenRect.height - buttonHeightVar - yPos, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(levelsRect, GetTexture("Levels"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(baseBodiesRect, string.Empty, buttonStyle))
+        if (GUI.Button(levelsRect, string.Empty, buttonStyle))
         {
             AudioController.Play("Menu");
             currentGUIMethod = new GUIMethod(PickLevelMenuGUI);
@@ -1394,13 +1394,13 @@ public class InGameMenu : MonoBehaviour
     public void LevelFailedGUI()
     {
         GUI.skin = customSkin;
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (Screen.height <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = Screen.width / 15;
-        int shiftYY = Screen.height / spikeCoverage;
+        int shiftYY = Screen.height / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - (shiftYY * 4));
         GUI.Window(0, fullScreenRect, LevelFailedGUIHelper, "");
 
@@ -1413,13 +1413,13 @@ public class InGameMenu : MonoBehaviour
         // Time stays frozen while the failed screen shows. Retry sets it back to 1 before
         // reloading.
         Time.timeScale = 0f;
-        int spikeCoverage = 10;
+        int maxCellRows = 10;
         if (Screen.height <= 320)
         {
-            spikeCoverage = 20;
+            maxCellRows = 20;
         }
         int shiftXX = Screen.width / 15;
-        int shiftYY = Screen.height / spikeCoverage;
+        int shiftYY = Screen.height / maxCellRows;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height - (shiftYY * 4));
         AddSpikes(fullScreenRect.width);
         GUILayout.BeginVertical();
@@ -1441,19 +1441,19 @@ public class InGameMenu : MonoBehaviour
         {
             yPos = 100;
         }
-        Rect refreshRect = new Rect((fullScreenRect.width / 4) - (buttonWidthVar / 2), fullScreenRect.height - buttonHeightVar - yPos, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(refreshRect, GetTexture("Levels"), ScaleMode.ScaleToFit, true);
+        Rect levelsRect = new Rect((fullScreenRect.width / 4) - (buttonWidthVar / 2), fullScreenRect.height - buttonHeightVar - yPos, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(levelsRect, GetTexture("Levels"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(refreshRect, string.Empty, buttonStyle))
+        if (GUI.Button(levelsRect, string.Empty, buttonStyle))
         {
             AudioController.Play("Menu");
             currentGUIMethod = new GUIMethod(PickLevelMenuGUI);
         }
 
-        Rect nextRect = new Rect((fullScreenRect.width / 2) - (buttonWidthVar / 2), fullScreenRect.height - buttonHeightVar - yPos, buttonWidthVar, buttonHeightVar);
-        GUI.DrawTexture(nextRect, GetTexture("Refresh"), ScaleMode.ScaleToFit, true);
+        Rect refreshRect = new Rect((fullScreenRect.width / 2) - (buttonWidthVar / 2), fullScreenRect.height - buttonHeightVar - yPos, buttonWidthVar, buttonHeightVar);
+        GUI.DrawTexture(refreshRect, GetTexture("Refresh"), ScaleMode.ScaleToFit, true);
 
-        if (GUI.Button(nextRect, string.Empty, buttonStyle))
+        if (GUI.Button(refreshRect, string.Empty, buttonStyle))
         {
             AudioController.Play("Menu");
             Time.timeScale = 1.0f;
@@ -1525,7 +1525,7 @@ public class InGameMenu : MonoBehaviour
     {
         // This is one cell's width at the current height, using integer math. At 96 px it is
         // 146*96/256 = 54, and at 192 px it is 109.
-        int _shotWidth = (146 * _shotHeight) / 256;
+        int shotWidth = (146 * _shotHeight) / 256;
         Texture2D resource = (Texture2D)GetTexture("AMMO");
         if (resource == null)
         {
@@ -1537,7 +1537,7 @@ public class InGameMenu : MonoBehaviour
         // The group clips the strip to RemainingShots - 1 cells, so fewer shots show fewer icons
         // without rebuilding the texture. At 0 or 1 shots the width is zero or negative and
         // nothing shows.
-        int width = ((Global.RemainingShots-1) * _shotWidth);
+        int width = ((Global.RemainingShots-1) * shotWidth);
         
         Rect groupRect = new Rect(0, Screen.height - _shotHeight, width, _shotHeight);
         // crop the area from the resource shot figure out how much we have and display it 
@@ -1566,11 +1566,11 @@ public class InGameMenu : MonoBehaviour
         {
             style = "LegendaryText2x";
         }
-        GUIStyle blockStyleBlock = GUI.skin.GetStyle(style);
-        blockStyleBlock.normal.textColor = TextColor;
+        GUIStyle scoreStyle = GUI.skin.GetStyle(style);
+        scoreStyle.normal.textColor = TextColor;
 
-        blockStyleBlock.alignment = TextAnchor.MiddleCenter;
-        blockStyleBlock.fontStyle = FontStyle.Normal;
+        scoreStyle.alignment = TextAnchor.MiddleCenter;
+        scoreStyle.fontStyle = FontStyle.Normal;
         GUILayout.BeginArea(new Rect(0, 10, Screen.width - 10, 100));
         
         string score = StateManager.Instance.visibleScore.ToString("N0");
@@ -1582,7 +1582,7 @@ public class InGameMenu : MonoBehaviour
             label += "    Small Dragons: " + Global.SmallDragons;
         }
         label += "    Level: " + Global.CurrentLevel + "   Score: "+ score+ "  High Score: "+highScore;
-        GUILayout.Box(label, blockStyleBlock);
+        GUILayout.Box(label, scoreStyle);
         GUILayout.EndArea();
         
     }
@@ -1706,7 +1706,7 @@ public class InGameMenu : MonoBehaviour
         int shiftYY = 0;
         Rect fullScreenRect = new Rect(shiftXX, shiftYY, Screen.width - shiftXX * 2, Screen.height + shiftYY * 2);
         AddSpikes(fullScreenRect.width);
-        GUIStyle blockStyleBlock = GUI.skin.GetStyle("LegendaryText");
+        GUIStyle labelStyle = GUI.skin.GetStyle("LegendaryText");
 
         GUILayout.BeginVertical();
         GUILayout.Space(20.0f);

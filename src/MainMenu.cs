@@ -495,38 +495,38 @@ public class MainMenu : MonoBehaviour {
 	{	
 		GUI.skin = guiSkin;
 		
-		ArrayList gUITextureList = new ArrayList();
+		ArrayList guiTextureList = new ArrayList();
 		
-			gUITextureList.Add( GetTexture( "01" ) );
-			gUITextureList.Add( GetTexture( "02" ) );
-			gUITextureList.Add( GetTexture( "03" ) );
-			gUITextureList.Add( GetTexture( "04" ) );
-			gUITextureList.Add( GetTexture( "05" ) );
-			gUITextureList.Add( GetTexture( "06" ) );
-			gUITextureList.Add( GetTexture( "07" ) );
-			gUITextureList.Add( GetTexture( "08" ) );
-			gUITextureList.Add( GetTexture( "09" ) );
-			gUITextureList.Add( GetTexture( "10" ) );
-			gUITextureList.Add( GetTexture( "11" ) );
-			gUITextureList.Add( GetTexture( "12" ) );
-			gUITextureList.Add( GetTexture( "13" ) );
-			gUITextureList.Add( GetTexture( "14" ) );
-			gUITextureList.Add( GetTexture( "15" ) );
-			gUITextureList.Add( GetTexture( "16" ) );		   
-			gUITextureList.Add( GetTexture( "17" ) );
-			gUITextureList.Add( GetTexture( "18" ) );
-			gUITextureList.Add( GetTexture( "19" ) );
-			gUITextureList.Add( GetTexture( "20" ) );
-			gUITextureList.Add( GetTexture( "21" ) );
-			gUITextureList.Add( GetTexture( "22" ) );
-			gUITextureList.Add( GetTexture( "23" ) );
-			gUITextureList.Add( GetTexture( "24" ) );
-			gUITextureList.Add( GetTexture( "25" ) );
-			gUITextureList.Add( GetTexture( "26" ) );
-			gUITextureList.Add( GetTexture( "27" ) );
-			gUITextureList.Add( GetTexture( "28" ) );
-			gUITextureList.Add( GetTexture( "29" ) );
-			gUITextureList.Add( GetTexture( "30" ) );
+			guiTextureList.Add( GetTexture( "01" ) );
+			guiTextureList.Add( GetTexture( "02" ) );
+			guiTextureList.Add( GetTexture( "03" ) );
+			guiTextureList.Add( GetTexture( "04" ) );
+			guiTextureList.Add( GetTexture( "05" ) );
+			guiTextureList.Add( GetTexture( "06" ) );
+			guiTextureList.Add( GetTexture( "07" ) );
+			guiTextureList.Add( GetTexture( "08" ) );
+			guiTextureList.Add( GetTexture( "09" ) );
+			guiTextureList.Add( GetTexture( "10" ) );
+			guiTextureList.Add( GetTexture( "11" ) );
+			guiTextureList.Add( GetTexture( "12" ) );
+			guiTextureList.Add( GetTexture( "13" ) );
+			guiTextureList.Add( GetTexture( "14" ) );
+			guiTextureList.Add( GetTexture( "15" ) );
+			guiTextureList.Add( GetTexture( "16" ) );		   
+			guiTextureList.Add( GetTexture( "17" ) );
+			guiTextureList.Add( GetTexture( "18" ) );
+			guiTextureList.Add( GetTexture( "19" ) );
+			guiTextureList.Add( GetTexture( "20" ) );
+			guiTextureList.Add( GetTexture( "21" ) );
+			guiTextureList.Add( GetTexture( "22" ) );
+			guiTextureList.Add( GetTexture( "23" ) );
+			guiTextureList.Add( GetTexture( "24" ) );
+			guiTextureList.Add( GetTexture( "25" ) );
+			guiTextureList.Add( GetTexture( "26" ) );
+			guiTextureList.Add( GetTexture( "27" ) );
+			guiTextureList.Add( GetTexture( "28" ) );
+			guiTextureList.Add( GetTexture( "29" ) );
+			guiTextureList.Add( GetTexture( "30" ) );
 		
 		GUIStyle skinButtonStyle = GUI.skin.GetStyle("button");
 		
@@ -559,8 +559,8 @@ public class MainMenu : MonoBehaviour {
 		int topMargin = Mathf.CeilToInt( winRect.y ) + cellHeight;
 		
 		// On 1024x768 these offsets are 105 and 85.
-		int settingXXXX = Convert.ToInt32( winRect.width / 9 );
-		int settingYYYY = Convert.ToInt32( winRect.height / 9 );
+		int offsetX = Convert.ToInt32( winRect.width / 9 );
+		int offsetY = Convert.ToInt32( winRect.height / 9 );
 		
 		// Go through all the loaded level textures and display them in a grid
 		// Go through the table
@@ -574,23 +574,23 @@ public class MainMenu : MonoBehaviour {
 				// the scene index.
 				int buttonIndex = menuFirstLevelIndex + j + i * numColumns;
 			
-				// xxx is the top edge, from the row, and yyy the left edge, from the column. Row
-				// 0, column 0 lands at (105, 213) on 1024x768.
-				int xxx = i * cellHeight + topMargin + settingYYYY;
-				int yyy = j * cellWidth + leftMargin + settingXXXX;
+				// buttonTop comes from the row and buttonLeft from the column. Row 0, column 0
+				// lands at (105, 213) on 1024x768.
+				int buttonTop = i * cellHeight + topMargin + offsetY;
+				int buttonLeft = j * cellWidth + leftMargin + offsetX;
 				
 				// Check to see if the button index matches the last level
 				if( buttonIndex > Global.MaxAchievedLevel )
 				{
 					// We can't load any futher levels
-					if( GUI.Button( new Rect( yyy, xxx, width, height ), GetTexture( "Locked" ), buttonStyle ) )
+					if( GUI.Button( new Rect( buttonLeft, buttonTop, width, height ), GetTexture( "Locked" ), buttonStyle ) )
 					{
 						
 					}
 				}
 				else
 				{ 
-					Rect buttonSize = new Rect( yyy, xxx, width, height );
+					Rect buttonSize = new Rect( buttonLeft, buttonTop, width, height );
 					
 					// Draw the number of stars earned in the level
 					int numStarsEarned = StateManager.Instance.GetLevelStars( (buttonIndex + 1));
@@ -614,7 +614,7 @@ public class MainMenu : MonoBehaviour {
 					}
 
 					// Create a level play button
-					if(GUI.Button(buttonSize, gUITextureList[currentModifier] as Texture, buttonStyle))
+					if(GUI.Button(buttonSize, guiTextureList[currentModifier] as Texture, buttonStyle))
 					{
 						AudioController.Play("Menu");
 						// Passed to Application.LoadLevel as a build index.
@@ -628,15 +628,15 @@ public class MainMenu : MonoBehaviour {
 		
 		// On 1024x768 the arrow top is 768 - (86 + 85) = 597. Windows 320 px high or less use 70%
 		// of the height instead, which is 224.
-		float XXX1 =  winRect.height - ( height + settingYYYY );
+		float arrowTop =  winRect.height - ( height + offsetY );
 		
 		if( winRect.height <= 320 )
 		{ 
-			XXX1 =  (float)(winRect.height - (winRect.height*0.30));
+			arrowTop =  (float)(winRect.height - (winRect.height*0.30));
 		}
 
 		// Create a previous arrow
-		if(GUI.Button(new Rect(leftMargin + settingXXXX, XXX1, width, height), GetTexture("Left"), buttonStyle))
+		if(GUI.Button(new Rect(leftMargin + offsetX, arrowTop, width, height), GetTexture("Left"), buttonStyle))
 		{
 			AudioController.Play("Menu");
 			
@@ -825,13 +825,13 @@ public class MainMenu : MonoBehaviour {
 		int width = Convert.ToInt32( cellWidth * adjust );
 		int height = Convert.ToInt32( cellHeight  * adjust );
 		
-		int settingXXXX = 90;
+		int buttonsTop = 90;
 		
 		GUILayout.BeginVertical();
 			GUILayout.Space( 0 );
 			GUILayout.Label( "Choose Level of Difficulty", "LegendaryText" );
 			
-			Rect easyButton = new Rect( winRect.width / 4 - width / 2, settingXXXX, width, height );
+			Rect easyButton = new Rect( winRect.width / 4 - width / 2, buttonsTop, width, height );
 			
 			GUI.DrawTexture( easyButton, GetTexture( "Easy" ), ScaleMode.ScaleToFit, true); 
 			if(GUI.Button( easyButton, string.Empty, buttonStyle))
@@ -853,7 +853,7 @@ public class MainMenu : MonoBehaviour {
 				}
 			}
 
-			Rect mediumButton = new Rect( winRect.width/2 - width / 2, settingXXXX, width, height );
+			Rect mediumButton = new Rect( winRect.width/2 - width / 2, buttonsTop, width, height );
 			
 			GUI.DrawTexture( mediumButton, GetTexture( "Medium" ), ScaleMode.ScaleToFit, true ); 
 			if(GUI.Button( mediumButton, string.Empty, buttonStyle ))
@@ -874,7 +874,7 @@ public class MainMenu : MonoBehaviour {
 				}
 			}	
 			
-			Rect hardButton = new Rect( winRect.width / 4 * 3 - width / 2, settingXXXX, width, height );
+			Rect hardButton = new Rect( winRect.width / 4 * 3 - width / 2, buttonsTop, width, height );
 			GUI.DrawTexture( hardButton, GetTexture( "Hard" ), ScaleMode.ScaleToFit, true ); 
 			if(GUI.Button(hardButton, string.Empty, buttonStyle ))
 			{
@@ -897,7 +897,7 @@ public class MainMenu : MonoBehaviour {
 		GUILayout.EndVertical();
 		
 		// Starts below the buttons, at 381 + 90 = 471 on 1024x768.
-		GUILayout.BeginArea( new Rect( 50, height + settingXXXX, 600, height) );
+		GUILayout.BeginArea( new Rect( 50, height + buttonsTop, 600, height) );
 			// Toggle returns the new state on each pass; assigning it back is what keeps a click.
 			StateManager.Instance.AdvancedDetailsMode = GUILayout.Toggle( StateManager.Instance.AdvancedDetailsMode, "Enable advanced physics" );
 			GUILayout.Label( "(requires higher-end device)", "LegendaryText" );

@@ -19,13 +19,13 @@ public class ProjectileCleanup : MonoBehaviour {
 		
 		ContactPoint contactPoint = collision.contacts[0];
 		
-		string objectName = contactPoint.otherCollider.gameObject.tag;
+		string objectTag = contactPoint.otherCollider.gameObject.tag;
 		
 		// Matching is by tag prefix, so "Terrain" already covers "Terrain-Lake".
-		if ( objectName.StartsWith( "Ground" ) ||
-			 objectName.StartsWith( "Dirt" ) ||
-			objectName.StartsWith( "Terrain-Lake" ) ||
-			objectName.StartsWith( "Terrain" ) ){
+		if ( objectTag.StartsWith( "Ground" ) ||
+			 objectTag.StartsWith( "Dirt" ) ||
+			objectTag.StartsWith( "Terrain-Lake" ) ||
+			objectTag.StartsWith( "Terrain" ) ){
 	
 			// Waits 1 s, fades over 3 s, then OnComplete destroys the object, about 4 s after it
 			// lands.

@@ -40,7 +40,7 @@ public class ShatterCleanup : MonoBehaviour {
 					iTween.FadeTo(shardToRemove, iTween.Hash("alpha",0, "time", 2, "delay", 0, "oncomplete","OnComplete", "oncompleteparams", shardToRemove));
 					objectsToFadeOut.Remove(shardToRemove);
 
-				} else if (IsMoving(shardToRemove)) {
+				} else if (IsAtRest(shardToRemove)) {
 
 					// Other shards wait 5 seconds, then fade over 3.
 					iTween.FadeTo(shardToRemove, iTween.Hash("alpha",0, "time", 3, "delay", 5, "oncomplete","OnComplete", "oncompleteparams", shardToRemove));
@@ -58,7 +58,7 @@ public class ShatterCleanup : MonoBehaviour {
 	/// Returns true when the object is nearly still, meaning every velocity axis is under
 	/// velocityThreshold, or whenever velocityCheck is off.
 	/// </summary>
-	bool IsMoving(GameObject go) {
+	bool IsAtRest(GameObject go) {
 		
 		/// CHECKS GAMEOVBJET VELOCITY ///
 		
@@ -87,9 +87,9 @@ public class ShatterCleanup : MonoBehaviour {
 
 		foreach(GameObject go in newGameObjects)
 		{
-			ShatterTool sP = this.gameObject.GetComponent("ShatterTool") as ShatterTool;
+			ShatterTool shatterTool = this.gameObject.GetComponent("ShatterTool") as ShatterTool;
 	
-			if(sP != null && (sP.Generation>=sP.GenerationLimit))
+			if(shatterTool != null && (shatterTool.Generation>=shatterTool.GenerationLimit))
 			{
 				// Each time a split happens, the object destruction queue is updated...
 				objectsToFadeOut.Add (go);
