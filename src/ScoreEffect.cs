@@ -68,7 +68,7 @@ public class ScoreEffect : MonoBehaviour
         moveArgs.Add("time", FadeSeconds);
         iTween.MoveAdd(scoreTextShadowObject, moveArgs);
 
-        // Fade each piece out each piece.
+        // Fade each piece out.
         Hashtable fadeArgs = new Hashtable();
         fadeArgs.Add("alpha", 0);
         fadeArgs.Add("time", FadeSeconds);
